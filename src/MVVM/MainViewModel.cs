@@ -18,7 +18,6 @@ using VideoOS.Diagnostics.Tool.MVVM.ViewModels;
 using VideoOS.Diagnostics.Tools.Core.Threading;
 using System.Windows.Controls;
 using VideoOS.Platform.UI.Controls;
-using VideoOS.Diagnostics.Tool.MVVM.Tools;
 
 namespace VideoOS.Diagnostics.Tool.MVVM
 {
@@ -73,7 +72,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM
 
             // Opens straight on the results view when diagnostics data already exists, otherwise
             // on the selection view.
-            LoadedTab = LogsDiagnosticsViewModel.IsDiagnosticsDataAvailable ? LogsAndDiagnosticsTab.DisplayMainLogsAndDiagnostics : LogsAndDiagnosticsTab.SelectMainLogsOrDiagnostics;
+            LoadedTab = LogsDiagnosticsViewModel.IsDiagnosticsDataAvailable ? LogsAndDiagnosticsTab.LogsAndDiagnosticsExistingReports : LogsAndDiagnosticsTab.LogsAndDiagnosticsDefault;
             SelectedTabItem = LogsDiagnosticsViewModel;
 
             // Subscribes to the shared progress singleton and never unsubscribes, so the singleton

@@ -5,9 +5,9 @@ using System.Windows.Media;
 
 namespace VideoOS.Diagnostics.Tool.MVVM.Common
 {
-    internal class VisualHelper
+    internal static class VisualHelper
     {
-        public static T FindChild<T>(DependencyObject parent) where T : DependencyObject
+        public static T FindChild<T>(this DependencyObject parent) where T : DependencyObject
         {
             return FindChild<T>(parent, null);
         }
@@ -16,7 +16,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.Common
         /// Depth-first search that returns the first descendant of type T, with a name filter only
         /// when childName is given. A T whose name does not match is not searched further down.
         /// </summary>
-        public static T FindChild<T>(DependencyObject parent, string childName)
+        public static T FindChild<T>(this DependencyObject parent, string childName)
            where T : DependencyObject
         {
             if (parent == null)
@@ -112,7 +112,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.Common
         /// Walks up the visual parents and returns the nearest ancestor of type T, or null when it
         /// reaches the root. The starting object itself is never returned.
         /// </summary>
-        public static T FindAncestor<T>(DependencyObject dependencyObject)
+        public static T FindAncestor<T>(this DependencyObject dependencyObject)
             where T : DependencyObject
         {
             var current = VisualTreeHelper.GetParent(dependencyObject);

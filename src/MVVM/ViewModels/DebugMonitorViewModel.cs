@@ -553,7 +553,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 CollectLogFiles();
 
                 // The page depends on CollectLogFiles having just set IsDebugLogsAvailable.
-                MainVM.DebugMonitorLoadedPage = IsDebugLogsAvailable ? DebugMonitorPage.DebugMonitorLogFilesList : DebugMonitorPage.DebugMonitorNoLogFilesFound;
+                MainVM.DebugMonitorLoadedPage = IsDebugLogsAvailable ? DebugMonitorPage.DebugMonitorExistingLogs : DebugMonitorPage.DebugMonitorDefault;
             }
             else
             {

@@ -858,7 +858,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         private void ViewModel_InfoCollectionCompleted(object sender, EventArgs e)
         {
             CollectDiagnosticsData();
-            MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsView : LogsAndDiagnosticsTab.LogsAndDiagnosticsCollectedReport;
+            MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsDefault : LogsAndDiagnosticsTab.LogsAndDiagnosticsExistingReports;
         }
 
         private void CollectDefaultLogs()
@@ -902,7 +902,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         {
             TrySaveReport();
             CollectDiagnosticsData();
-            MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsView : LogsAndDiagnosticsTab.LogsAndDiagnosticsCollectedReport;
+            MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsDefault : LogsAndDiagnosticsTab.LogsAndDiagnosticsExistingReports;
         }
 
         /// <summary>
@@ -927,7 +927,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                             FirstAuxiliaryButtonText = "Don't save",
                             DefaultPrimaryButton = UI.Controls.MessageBoxButton.AffirmationButton,
                             AffirmationButtonCommand = new RelayCommand<object>((_) => { PerformSave(); }),
-                            FirstAuxiliaryButtonCommand = new RelayCommand<object>((_) => { _isSavedReport = true; MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsView : LogsAndDiagnosticsTab.LogsAndDiagnosticsCollectedReport; })
+                            FirstAuxiliaryButtonCommand = new RelayCommand<object>((_) => { _isSavedReport = true; MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsDefault : LogsAndDiagnosticsTab.LogsAndDiagnosticsExistingReports; })
                         }
                     ));
 
@@ -937,7 +937,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             else
             {
                 CollectDiagnosticsData();
-                MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsView : LogsAndDiagnosticsTab.LogsAndDiagnosticsCollectedReport;
+                MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsDefault : LogsAndDiagnosticsTab.LogsAndDiagnosticsExistingReports;
             }
         }
 
@@ -1041,7 +1041,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 // The lists are rebuilt and the tab is chosen again, so the view falls back to the
                 // start page once no reports or logs remain.
                 CollectDiagnosticsData();
-                MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsView : LogsAndDiagnosticsTab.LogsAndDiagnosticsCollectedReport;
+                MainVM.LoadedTab = IsDiagnosticsDataAvailable == false ? LogsAndDiagnosticsTab.LogsAndDiagnosticsDefault : LogsAndDiagnosticsTab.LogsAndDiagnosticsExistingReports;
             }
             catch 
             {
@@ -1341,7 +1341,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             if (IsSavedReport == false)
             {
                 //Show close dialog
-                UI.Controls.CustomMessageBox.CustomMessageBoxResponse result = MainVM.ShowMessageBox(
+                MessageBoxResult result = MainVM.ShowMessageBox(
                                     UI.Controls.CustomMessageBox.MessageBoxType.Warning,
                                     "Save diagnostics report",
                                     "There are unsaved diagnostics results. Would you like to save them?",

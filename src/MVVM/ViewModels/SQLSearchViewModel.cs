@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.Diagnostics.Tool.UI.Controls.CustomMessageBox;
+using static VideoOS.Diagnostics.Tool.UI.Controls.CustomMessageBox;
 using VideoOS.Diagnostics.Tools.Core.Collections;
 using VideoOS.Diagnostics.Tools.Core.Helpers;
 using VideoOS.Diagnostics.Tools.Core.Managers;

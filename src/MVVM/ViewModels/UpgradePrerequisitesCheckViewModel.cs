@@ -640,7 +640,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                         return;
                 }
 
-            MainVM.LoadedTab = !LdViewModel.IsDiagnosticsDataAvailable ? LogsAndDiagnosticsTab.StartView : LogsAndDiagnosticsTab.DiagnosticsDataView;
+            MainVM.LoadedTab = !LdViewModel.IsDiagnosticsDataAvailable ? LogsAndDiagnosticsTab.LogsAndDiagnosticsDefault : LogsAndDiagnosticsTab.LogsAndDiagnosticsExistingReports;
 
             // Filters are reset to their defaults for the next visit; setting
             // SelectedPrerequisiteResults to null also rebuilds the tables and charts.

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.Diagnostics.Tool.MVVM.Tools;
 using VideoOS.Diagnostics.Tools.Core.Logging;
 using VideoOS.Platform.UI.Controls;
 

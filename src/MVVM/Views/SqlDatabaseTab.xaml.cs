@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using VideoOS.Diagnostics.Tool.MVVM.Tools;
 using VideoOS.Platform.UI.Controls;
 
 namespace VideoOS.Diagnostics.Tool.MVVM.Views

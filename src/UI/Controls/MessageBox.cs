@@ -5,22 +5,6 @@ using VideoOS.Platform;
 
 namespace VideoOS.Diagnostics.Tool.UI.Controls
 {
-    /// <summary>
-    /// Values follow declaration order from zero, so new members belong at the end.
-    /// </summary>
-    public enum MessageBoxType
-    {
-        Small,
-        Large
-    }
-
-    public enum ButtonSize
-    {
-        Small,
-        Medium,
-        Large
-    }
-
     public enum MessageBoxIconType
     {
         Info,

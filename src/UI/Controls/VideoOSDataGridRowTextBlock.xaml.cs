@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
 using VideoOS.Diagnostics.Tool.MVVM.Common;
 using VideoOS.Platform.UI.Controls;
 
