@@ -88,7 +88,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             {
                 // The path is resolved against the assembly that called this constructor, so a
                 // window created from another assembly looks for the style file there.
-                Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = new Uri($"/{Assembly.GetCallingAssembly().GetName()};component/UI/Controls/Windows/VideoOSWindowSimpleStyle.xaml", UriKind.RelativeOrAbsolute) });
+                Resources.MergedDictionaries.Add(new ResourceDictionary() { Source = new Uri($"/{Assembly.GetCallingAssembly().GetName().Name};component/UI/Controls/Windows/VideoOSWindowSimpleStyle.xaml", UriKind.RelativeOrAbsolute) });
             }
             // Style becomes null when no merged dictionary has the key or its entry is not a
             // Style.
