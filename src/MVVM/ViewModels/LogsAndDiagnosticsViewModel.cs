@@ -21,7 +21,6 @@ using VideoOS.Diagnostics.Tools.Core.SystemData;
 using VideoOS.Diagnostics.Tools.Core.Threading;
 using VideoOS.Diagnostics.Tools.Core.Tests;
 using VideoOS.Platform;
-using VideoOS.Platform.SDK.UI.SimpleInterface;
 using VideoOS.Platform.UI.Controls;
 using Enums = VideoOS.Diagnostics.Tools.Core.Enumerations;
 using ElementCollections = VideoOS.Diagnostics.Tools.Core.SystemData.ElementCollections;

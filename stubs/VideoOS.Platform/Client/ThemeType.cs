@@ -1,0 +1,8 @@
+// Stand-in for the maker's SDK (VideoOS.Platform.Client): the theme a change-theme message asks for.
+namespace VideoOS.Platform.Client
+{
+    public enum ThemeType
+    {
+        Light
+    }
+}
