@@ -1,0 +1,7 @@
+namespace VideoOS.Diagnostics.Tools.Core.Enumerations
+{
+    public enum TestType
+    {
+        PrerequisiteTest
+    }
+}

@@ -1,0 +1,8 @@
+namespace VideoOS.Diagnostics.Tools.Core.SystemData.Elements
+{
+    public class MicrosoftProduct
+    {
+        public string Name { get; set; }
+        public string Version { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using VideoOS.Diagnostics.Tools.Core.Enumerations;
+
+namespace VideoOS.Diagnostics.Tools.Core.Tests
+{
+    /// <summary>
+    /// A test and its result. ResultData holds what a test found beyond its message.
+    /// </summary>
+    public class TestBase
+    {
+        public string Name { get; set; }
+        public TestType TestType { get; set; }
+        public TestStatus Result { get; set; }
+        public string ResultMessage { get; set; }
+        public object ResultData { get; set; }
+    }
+}
