@@ -1,0 +1,65 @@
+using System;
+using System.Threading;
+using VideoOS.Diagnostics.Tools.Core.Enumerations;
+
+namespace VideoOS.Diagnostics.Tools.Core.Threading
+{
+    /// <summary>
+    /// Collects the system configuration of the sites in GlobalSystemData and runs their tests.
+    /// </summary>
+    public class SystemConfigurationThreading
+    {
+        #region Nested Types
+
+        public class SiteInformationAvailableEventArgs : EventArgs
+        {
+            public string SiteName { get; set; }
+        }
+
+        #endregion Nested Types
+
+        #region Private Fields
+
+        private readonly CancellationToken _cancellationToken;
+
+        #endregion Private Fields
+
+        #region Constructors
+
+        public SystemConfigurationThreading(CancellationToken cancellationToken)
+        {
+            _cancellationToken = cancellationToken;
+        }
+
+        #endregion Constructors
+
+        #region Events
+
+        /// <summary>
+        /// Raised once a site's configuration is complete.
+        /// </summary>
+#pragma warning disable CS0067
+        public event EventHandler<SiteInformationAvailableEventArgs> OnSiteInformationAvailable;
+#pragma warning restore CS0067
+
+        #endregion Events
+
+        #region Public Methods
+
+        public void Run()
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Fills the first site's TestCollection with the prerequisite tests of an upgrade to the
+        /// target version and the port test.
+        /// </summary>
+        public void RunPrerequisitesCheck(VideoOSVersion target)
+        {
+            throw new NotImplementedException();
+        }
+
+        #endregion Public Methods
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using VideoOS.Diagnostics.Tools.Core.Managers;
+using Xunit;
+
+namespace VideoOS.Diagnostics.Tools.Core.Tests
+{
+    public class IOManagerTests
+    {
+        // As LogAndDiagnosticsCollectLogsViewModel.ValidatePaths checks the case number and folder.
+
+        [Fact]
+        public void ValidCaseNumberAndFolderHaveNoInvalidCharacters()
+        {
+            Assert.False(IOManager.Instance.ContainsInvalidFileNameCharacters("MSC123456", out List<char> inName));
+            Assert.Empty(inName);
+            Assert.False(IOManager.Instance.ContainsInvalidPathCharacters(@"C:\Users\Support\Desktop", out List<char> inPath));
+            Assert.Empty(inPath);
+        }
+
+        [Fact]
+        public void InvalidCharactersAreListedOnceEach()
+        {
+            Assert.True(IOManager.Instance.ContainsInvalidFileNameCharacters(@"MSC12:34\56:", out List<char> inName));
+            Assert.Equal(new List<char> { ':', '\\' }, inName);
+            Assert.True(IOManager.Instance.ContainsInvalidPathCharacters(@"C:\Logs<1>", out List<char> inPath));
+            Assert.Equal(new List<char> { '<', '>' }, inPath);
+        }
+    }
+}
