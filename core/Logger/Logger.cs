@@ -85,10 +85,10 @@ namespace VideoOS.Diagnostics.Tools.Core.Logger
                 {
                     File.AppendAllText(_logFile, $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} [{level}] {message}{Environment.NewLine}");
                 }
-                catch (IOException)
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                 {
-                    // A line that cannot be written (the file held by another copy of the tool) is
-                    // dropped, so logging never ends the caller's work.
+                    // A line that cannot be written (the file held by another copy of the tool, or
+                    // not writable) is dropped, so logging never ends the caller's work.
                 }
             }
         }
