@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.IO;
 using VideoOS.Diagnostics.Tools.Core.MFASites;
 using VideoOS.Diagnostics.Tools.Core.SystemData;
 
@@ -15,9 +15,17 @@ namespace VideoOS.Diagnostics.Tools.Core.Configuration
         /// </summary>
         public static string LastOpenLocation { get; set; }
 
+        /// <summary>
+        /// Both kinds hold the same format. A file that is not a report throws (the serializer's
+        /// InvalidOperationException) before the caller replaces the loaded data.
+        /// </summary>
         public static KeyValuePair<Site, SystemConfiguration> OpenConfiguration(string path)
         {
-            throw new NotImplementedException();
+            using (FileStream stream = File.OpenRead(path))
+            {
+                var savedConfiguration = (SavedConfiguration)SavedConfiguration.Serializer.Deserialize(stream);
+                return new KeyValuePair<Site, SystemConfiguration>(savedConfiguration.Site, savedConfiguration.SystemConfiguration);
+            }
         }
     }
 }

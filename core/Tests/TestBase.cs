@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using VideoOS.Diagnostics.Tools.Core.Enumerations;
 
 namespace VideoOS.Diagnostics.Tools.Core.Tests
@@ -5,6 +6,10 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
     /// <summary>
     /// A test and its result. ResultData holds what a test found beyond its message.
     /// </summary>
+    // A saved report writes the tests through this class: every subclass and every ResultData
+    // type needs its XmlInclude here.
+    [XmlInclude(typeof(AvailablePortsTest))]
+    [XmlInclude(typeof(AvailablePortsResults))]
     public class TestBase
     {
         public string Name { get; set; }

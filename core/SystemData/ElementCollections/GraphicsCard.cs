@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
+using VideoOS.Diagnostics.Tools.Core.SystemData.Elements;
 
 namespace VideoOS.Diagnostics.Tools.Core.SystemData.ElementCollections
 {
@@ -7,7 +9,19 @@ namespace VideoOS.Diagnostics.Tools.Core.SystemData.ElementCollections
     /// </summary>
     public class GraphicsCard
     {
+        [XmlIgnore]
         public Dictionary<string, string> GraphicsCardInformation { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// GraphicsCardInformation as a saved report holds it.
+        /// </summary>
+        [XmlArray("GraphicsCardInformation")]
+        public XmlEntry[] SavedGraphicsCardInformation
+        {
+            get { return XmlEntry.FromDictionary(GraphicsCardInformation); }
+            set { GraphicsCardInformation = XmlEntry.ToDictionary(value); }
+        }
+
         public string Name { get; set; }
         public string Ram { get; set; }
         public string DriverVersion { get; set; }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Xml.Serialization;
+using VideoOS.Diagnostics.Tools.Core.SystemData.Elements;
 
 namespace VideoOS.Diagnostics.Tools.Core.SystemData.ElementCollections
 {
@@ -8,7 +10,19 @@ namespace VideoOS.Diagnostics.Tools.Core.SystemData.ElementCollections
     /// </summary>
     public class OperatingSystem
     {
+        [XmlIgnore]
         public Dictionary<string, string> OperatingSystemInformation { get; set; } = new Dictionary<string, string>();
+
+        /// <summary>
+        /// OperatingSystemInformation as a saved report holds it.
+        /// </summary>
+        [XmlArray("OperatingSystemInformation")]
+        public XmlEntry[] SavedOperatingSystemInformation
+        {
+            get { return XmlEntry.FromDictionary(OperatingSystemInformation); }
+            set { OperatingSystemInformation = XmlEntry.ToDictionary(value); }
+        }
+
         public string Name { get; set; }
         public string Architecture { get; set; }
         public string Language { get; set; }
