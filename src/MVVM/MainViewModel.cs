@@ -12,6 +12,7 @@ using VideoOS.Diagnostics.Tools.Core.Logging;
 using VideoOS.Diagnostics.Tools.Core.MVVM.Common;
 using VideoOS.Diagnostics.Tools.Core.OEM;
 using VideoOS.Diagnostics.Tools.Core.Resources;
+using VideoOS.Diagnostics.Tools.Core.SystemData;
 using static VideoOS.Diagnostics.Tool.UI.Controls.CustomMessageBox;
 using VideoOS.Diagnostics.Tool.UI.Controls;
 using VideoOS.Diagnostics.Tool.MVVM.ViewModels;
@@ -74,6 +75,13 @@ namespace VideoOS.Diagnostics.Tool.MVVM
             // on the selection view.
             LoadedTab = LogsDiagnosticsViewModel.IsDiagnosticsDataAvailable ? LogsAndDiagnosticsTab.LogsAndDiagnosticsExistingReports : LogsAndDiagnosticsTab.LogsAndDiagnosticsDefault;
             SelectedTabItem = LogsDiagnosticsViewModel;
+            // A report given on the command line is already loaded: open on it, as opening a
+            // saved report does.
+            foreach (var item in GlobalSystemData.Instance)
+            {
+                LoadedTab = LogsAndDiagnosticsTab.LogsAndDiagnosticsCollectedReport;
+                LogsDiagnosticsViewModel.DisplayInformation(item.Value);
+            }
 
             // Subscribes to the shared progress singleton and never unsubscribes, so the singleton
             // keeps this view model alive.

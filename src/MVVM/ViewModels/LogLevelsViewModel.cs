@@ -28,7 +28,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
     {
         #region Public Fields
 
-        public MainViewModel MainVM;
+        public MainViewModel MainVM { get; set; }
 
         #endregion Public Fields
 

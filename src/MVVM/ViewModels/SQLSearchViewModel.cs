@@ -25,7 +25,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
     /// </summary>
     public class SQLSearchViewModel : ViewModelBase, ITabViewModel
     {
-        public MainViewModel MainVM;
+        public MainViewModel MainVM { get; set; }
         #region Results
         public ObservableCollection<SqlSearchResultItem> SearchResults { get; set; }
         public Collection<VideoOSTableColumnBase> SearchResultsColumns { get; set; }
