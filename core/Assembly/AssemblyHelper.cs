@@ -1,4 +1,4 @@
-using System;
+using System.IO;
 
 namespace VideoOS.Diagnostics.Tools.Core.Assembly
 {
@@ -9,7 +9,11 @@ namespace VideoOS.Diagnostics.Tools.Core.Assembly
         /// </summary>
         public static string GetEmbededFileContent(string resourceName)
         {
-            throw new NotImplementedException();
+            using (Stream stream = typeof(AssemblyHelper).Assembly.GetManifestResourceStream(resourceName))
+            using (var reader = new StreamReader(stream))
+            {
+                return reader.ReadToEnd();
+            }
         }
     }
 }

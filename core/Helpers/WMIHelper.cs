@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Management;
 
 namespace VideoOS.Diagnostics.Tools.Core.Helpers
@@ -11,7 +11,11 @@ namespace VideoOS.Diagnostics.Tools.Core.Helpers
         /// </summary>
         public static IEnumerable<ManagementObject> GetManagementObjectsWMI(string property, string scope, string wmiClass, string value)
         {
-            throw new NotImplementedException();
+            var query = new SelectQuery(wmiClass, string.Format("{0} LIKE '%{1}%'", property, value));
+            using (var searcher = new ManagementObjectSearcher(new ManagementScope(scope), query))
+            {
+                return searcher.Get().Cast<ManagementObject>().ToList();
+            }
         }
     }
 }
