@@ -79,7 +79,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 if (_debugEvents != value)
                 {
                     _debugEvents = value;
-                    NotifyPropertyChanged("_debugEvents");
+                    NotifyPropertyChanged("DebugEvents");
                 }
             }
         }
@@ -573,7 +573,8 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             LogFileItemsColumns = new ObservableCollection<VideoOSTableColumnBase>
             {
                 new VideoOSTableTemplateColumn {Header = "DIAGNOSTIC REPORTS", ItemDataPropertyName = "Name", CellTemplate = (DataTemplate)ControlManager.ResourceHolderUserControl.FindResource("UnderlineTableCellDataTemplate"), IsSortable = false, Width = 450},
-                new VideoOSTableTimestampColumn {Header = "DATE", ItemTimestampPropertyName = "DateTime", Format = "dd/MM/yyyy HH:mm:ss", IsSortable = true, Width = new DataGridLength(1, DataGridLengthUnitType.Star)}
+                new VideoOSTableTimestampColumn {Header = "DATE", ItemTimestampPropertyName = "DateTime", Format = "dd/MM/yyyy HH:mm:ss", IsSortable = true, Width = new DataGridLength(1, DataGridLengthUnitType.Star)},
+                new VideoOSTableTemplateColumn {ItemDataPropertyName = "RowButtons", CellTemplate = (DataTemplate)ControlManager.ResourceHolderUserControl.FindResource("RowButtonsCellTemplate"), IsSortable = false}
             };
 
             // Reports are sorted by the DATE column, the second entry.
