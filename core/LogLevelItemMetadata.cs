@@ -44,6 +44,11 @@ namespace VideoOS.Diagnostics.Tools.Core
 
         public ConfigFile Configuration { get; set; }
 
+        /// <summary>
+        /// The key of the switch's appSettings entry in Configuration.
+        /// </summary>
+        public string ConfigurationKey { get; set; }
+
         #endregion Configuration file
 
         #region Ini file
