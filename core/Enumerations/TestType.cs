@@ -2,6 +2,10 @@ namespace VideoOS.Diagnostics.Tools.Core.Enumerations
 {
     public enum TestType
     {
-        PrerequisiteTest
+        PrerequisiteTest,
+        /// <summary>
+        /// A test of the collected system information, shown in the report.
+        /// </summary>
+        DiagnosticsTest
     }
 }

@@ -1,5 +1,6 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
+using VideoOS.Diagnostics.Tools.Core.SystemData;
 using VideoOS.Diagnostics.Tools.Core.Tests;
 
 namespace VideoOS.Diagnostics.Tools.Core.Managers
@@ -19,20 +20,41 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
 
         #endregion Singleton
 
+        #region Private Fields
+
+        private readonly List<DiagnosticsTestBase> _tests = new List<DiagnosticsTestBase>
+        {
+            new ProductServicesRunningTest(),
+            new ProductServicesStartModeTest(),
+            new FirewallPortsTest(),
+            new SecurityProductsTest(),
+            new ProductVersionsTest()
+        };
+
+        #endregion Private Fields
+
         #region Properties
 
-        public List<TestBase> AvailableTests
-        {
-            get { throw new NotImplementedException(); }
-        }
+        /// <summary>
+        /// The results of the last RunTests, one per test; empty before a run and after Reset.
+        /// </summary>
+        public List<TestBase> AvailableTests { get; private set; } = new List<TestBase>();
 
         #endregion Properties
 
         #region Public Methods
 
+        /// <summary>
+        /// Runs every diagnostics test on a site's collected data.
+        /// </summary>
+        public void RunTests(SystemConfiguration configuration)
+        {
+            AvailableTests = _tests.Select(test => test.Run(configuration)).ToList();
+        }
+
         public void Reset()
         {
-            throw new NotImplementedException();
+            AvailableTests = new List<TestBase>();
         }
 
         #endregion Public Methods

@@ -48,7 +48,17 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
 
         public void Run()
         {
-            throw new NotImplementedException();
+            // Names are qualified here so that this method needs no using of its own.
+            foreach (var site in SystemData.GlobalSystemData.Instance)
+            {
+                if (!SystemData.Collectors.SystemConfigurationCollector.Collect(site.Value, _cancellationToken))
+                {
+                    return;
+                }
+                Managers.TestManager.Instance.RunTests(site.Value);
+                site.Value.TestCollection = new Collections.TestCollection(Managers.TestManager.Instance.AvailableTests);
+                OnSiteInformationAvailable?.Invoke(this, new SiteInformationAvailableEventArgs { SiteName = site.Key.Name });
+            }
         }
 
         /// <summary>

@@ -9,6 +9,7 @@ namespace VideoOS.Diagnostics.Tools.Core.SystemData.ElementCollections
         public string CodeName { get; set; }
         public string Generation { get; set; }
         public string PhysicalProcessorCount { get; set; }
+        public string NumberOfLogicalProcessors { get; set; }
         public string CpuUsage { get; set; }
         public string LastError { get; set; }
         public string Speed { get; set; }

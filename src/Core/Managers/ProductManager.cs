@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Controls;
 using VideoOS.Diagnostics.Tools.Core.SystemData.Elements;
 
@@ -8,11 +8,12 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
     public static class ProductManager
     {
         /// <summary>
-        /// A list entry for each product.
+        /// A list entry for each product, showing its name and version, such as
+        /// ".NET Framework v4 Full 4.8.09032".
         /// </summary>
         public static List<ListBoxItem> CreateListBoxItemListFromProducts(List<MicrosoftProduct> products)
         {
-            throw new NotImplementedException();
+            return products.Select(product => new ListBoxItem { Content = (product.Name + " " + product.Version).Trim() }).ToList();
         }
     }
 }
