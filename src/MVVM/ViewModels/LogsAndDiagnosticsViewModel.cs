@@ -1571,7 +1571,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
 
                 if (processor != null)
                 {
-                    ProcessorViewItems.Add(new UI.Controls.VideoOSGroupBoxViewItem { NameText = "Number of logical processors:", ValueText = processor.PhysicalProcessorCount });
+                    ProcessorViewItems.Add(new UI.Controls.VideoOSGroupBoxViewItem { NameText = "Number of logical processors:", ValueText = processor.NumberOfLogicalProcessors });
                     ProcessorViewItems.Add(new UI.Controls.VideoOSGroupBoxViewItem { NameText = "CPU(%):", ValueText = processor.CpuUsage });
                     ProcessorViewItems.Add(new UI.Controls.VideoOSGroupBoxViewItem { NameText = "Name:", ValueText = processor.Name });
 
