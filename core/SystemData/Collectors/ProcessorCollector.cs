@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Management;
 using VideoOS.Diagnostics.Tools.Core.Resources;
 
@@ -6,7 +8,7 @@ namespace VideoOS.Diagnostics.Tools.Core.SystemData.Collectors
 {
     /// <summary>
     /// The processor from WMI's Win32_Processor, one object per physical processor; the first one
-    /// describes them all.
+    /// describes them all, and the logical processors are counted over all of them.
     /// </summary>
     internal static class ProcessorCollector
     {
@@ -26,7 +28,7 @@ namespace VideoOS.Diagnostics.Tools.Core.SystemData.Collectors
                 processor.Speed = WmiReader.Text(first, "CurrentClockSpeed") + " MHz";
                 processor.NumberOfCores = WmiReader.Text(first, "NumberOfCores");
                 processor.NumberOfEnabledCores = WmiReader.Text(first, "NumberOfEnabledCore");
-                processor.NumberOfLogicalProcessors = WmiReader.Text(first, "NumberOfLogicalProcessors");
+                processor.NumberOfLogicalProcessors = processors.Sum(item => Convert.ToInt32(item["NumberOfLogicalProcessors"])).ToString();
                 processor.PhysicalProcessorCount = processors.Count.ToString();
             }
             // WMI tells neither the code name nor the generation of a processor.
