@@ -57,7 +57,31 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
         /// </summary>
         public void RunPrerequisitesCheck(VideoOSVersion target)
         {
-            throw new NotImplementedException();
+            Collections.TestCollection tests = System.Linq.Enumerable.FirstOrDefault(SystemData.GlobalSystemData.Instance).Value.TestCollection;
+
+            Tests.InstalledVersionTest versionTest = new Tests.InstalledVersionTest();
+            versionTest.Run(target);
+            tests.Add(versionTest);
+            if (_cancellationToken.IsCancellationRequested)
+            {
+                return;
+            }
+
+            Tests.ServiceAccountTest accountTest = new Tests.ServiceAccountTest();
+            accountTest.Run();
+            tests.Add(accountTest);
+            if (_cancellationToken.IsCancellationRequested)
+            {
+                return;
+            }
+
+            // A cancelled port test is left out rather than shown half done.
+            Tests.AvailablePortsTest portsTest = new Tests.AvailablePortsTest();
+            portsTest.Run(_cancellationToken);
+            if (!_cancellationToken.IsCancellationRequested)
+            {
+                tests.Add(portsTest);
+            }
         }
 
         #endregion Public Methods
