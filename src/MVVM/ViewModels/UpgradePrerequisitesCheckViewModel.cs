@@ -52,6 +52,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             new VideoOSDropDownItem { Data = "Passed"},
             new VideoOSDropDownItem { Data = "Failed"},
         };
+        public ObservableCollection<VideoOSDropDownItem> ComponentDropDownMenuItems { get; set; } = new ObservableCollection<VideoOSDropDownItem>(new[] { "All" }.Concat(Enum.GetValues(typeof(VideoOSProcess)).Cast<VideoOSProcess>().Select(process => process.GetDescription())).Select(data => new VideoOSDropDownItem { Data = data }));
 
         private string _header;
         private SystemConfigurationThreading _sitesInfoThread;
@@ -682,7 +683,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             }
             else
             {
-                MainVM.ShowMessageBox(CustomMessageBox.MessageBoxType.Error, "Collection Failed", "OK");
+                MainVM.ShowMessageBox(CustomMessageBox.MessageBoxType.Error, "Collection Failed", "The report could not be saved.", "OK");
             }
             IsSaved = success;
         }
