@@ -10,6 +10,8 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
     // type needs its XmlInclude here.
     [XmlInclude(typeof(AvailablePortsTest))]
     [XmlInclude(typeof(AvailablePortsResults))]
+    [XmlInclude(typeof(InstalledVersionTest))]
+    [XmlInclude(typeof(ServiceAccountTest))]
     public class TestBase
     {
         public string Name { get; set; }
