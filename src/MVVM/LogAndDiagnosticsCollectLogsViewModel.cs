@@ -1241,6 +1241,12 @@ namespace VideoOS.Diagnostics.Tool.MVVM
         public event EventHandler OnInfoCollectionCompleted;
         void collector_OnInformationCollectionCompleted(object sender, EventArgs e)
         {
+            // Raised on the collection thread; what follows touches the window and bound lists.
+            if (!Application.Current.Dispatcher.CheckAccess())
+            {
+                Application.Current.Dispatcher.Invoke(() => collector_OnInformationCollectionCompleted(sender, e));
+                return;
+            }
             // The handler detaches itself because a new collector and subscription are created for
             // each run.
             _collector.OnInformationCollectionCompleted -= collector_OnInformationCollectionCompleted;

@@ -107,7 +107,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             set
             {
                 _isSavedReport = value;
-                NotifyPropertyChanged(nameof(_isSavedReport));
+                NotifyPropertyChanged(nameof(IsSavedReport));
             }
         }
 
@@ -848,9 +848,9 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             {
                 MainVM.IsPageLoadingVisible = true;
                 MainVM.IsDialogOverlayShown = false;
+                logsDialogVm.OnInfoCollectionCompleted += ViewModel_InfoCollectionCompleted;
                 logsDialogVm.StartCollectingLogsProcess();
             }
-            logsDialogVm.OnInfoCollectionCompleted += ViewModel_InfoCollectionCompleted;
             MainVM.IsDialogOverlayShown = false;
         }
 
@@ -2000,7 +2000,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 if (_filteredTest != value)
                 {
                     _filteredTest = value;
-                    NotifyPropertyChanged(nameof(_filteredTest));
+                    NotifyPropertyChanged(nameof(FilteredTest));
                     // The filter is re-applied only when the value actually changes. Assigning the
                     // same string does not re-run it.
                     TestItemsView?.Refresh();
