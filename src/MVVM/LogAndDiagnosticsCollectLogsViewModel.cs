@@ -715,7 +715,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM
                 return _additionalFilesClearButtonCommand ?? (_additionalFilesClearButtonCommand = new RelayCommand<object>(
                     param =>
                     {
-                        AdditionalFiles.Clear();
+                        AdditionalFiles?.Clear();
                     }));
             }
         }
