@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Win32;
+using VideoOS.Diagnostics.Tools.Core.SystemData.Collectors;
 
 namespace VideoOS.Diagnostics.Tools.Core.Helpers
 {
@@ -14,7 +14,6 @@ namespace VideoOS.Diagnostics.Tools.Core.Helpers
     {
         #region Private Fields
 
-        private const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
         private const string ManagementServer = "Management Server";
         private const string RecordingServer = "Recording Server";
         private const string EventServer = "Event Server";
@@ -72,35 +71,17 @@ namespace VideoOS.Diagnostics.Tools.Core.Helpers
             List<string> installedProducts = new List<string>();
             List<ProductInstallProperties> installProperties = new List<ProductInstallProperties>();
 
-            foreach (RegistryView view in new[] { RegistryView.Registry64, RegistryView.Registry32 })
+            foreach (UninstallEntry entry in UninstallList.Read())
             {
-                using (RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view))
-                using (RegistryKey uninstall = baseKey.OpenSubKey(UninstallKey))
+                if (!_componentNames.Any(entry.DisplayName.Contains) || installedProducts.Contains(entry.DisplayName))
                 {
-                    if (uninstall == null)
-                    {
-                        continue;
-                    }
+                    continue;
+                }
 
-                    foreach (string subKeyName in uninstall.GetSubKeyNames())
-                    {
-                        using (RegistryKey product = uninstall.OpenSubKey(subKeyName))
-                        {
-                            // On a 32-bit Windows both views are the same list, so a name is taken
-                            // once.
-                            string displayName = product?.GetValue("DisplayName") as string;
-                            if (displayName == null || !_componentNames.Any(displayName.Contains) || installedProducts.Contains(displayName))
-                            {
-                                continue;
-                            }
-
-                            installedProducts.Add(displayName);
-                            if (Version.TryParse(product.GetValue("DisplayVersion") as string, out Version version))
-                            {
-                                installProperties.Add(new ProductInstallProperties { DisplayName = displayName, Version = version });
-                            }
-                        }
-                    }
+                installedProducts.Add(entry.DisplayName);
+                if (Version.TryParse(entry.DisplayVersion, out Version version))
+                {
+                    installProperties.Add(new ProductInstallProperties { DisplayName = entry.DisplayName, Version = version });
                 }
             }
 
