@@ -7,6 +7,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Commandline
     {
         Success = 0,
         FormatError = 1,
-        WrongConfigurationFile = 2
+        WrongConfigurationFile = 2,
+        CollectionFailed = 3
     }
 }

@@ -1,10 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using VideoOS.Diagnostics.Tools.Core.Resources;
 
 namespace VideoOS.Diagnostics.Tools.Core.Creators
 {
     /// <summary>
     /// The product's log files of a period, and the services' minidump files, for a log
-    /// collection.
+    /// collection. Both are taken from the product's data folder and its install folder, at any
+    /// depth; in the archive they go below "Logs" and "Minidumps", then the name of the folder that
+    /// holds the product's folder (ProgramData, Program Files), then their path in it.
     /// </summary>
     public sealed class LogCollector
     {
@@ -17,6 +24,13 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
         }
 
         #endregion Singleton
+
+        #region Private Fields
+
+        private static readonly string[] _logExtensions = { ".log", ".txt" };
+        private const string MinidumpExtension = ".dmp";
+
+        #endregion Private Fields
 
         #region Properties
 
@@ -46,5 +60,90 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
         }
 
         #endregion Public Methods
+
+        #region Internal Methods
+
+        /// <summary>
+        /// Adds the log files last written in the period and, when asked for, every minidump file.
+        /// The period is the last day, week, two weeks or month up to now when one of those is
+        /// chosen, else StartDate to EndDate.
+        /// </summary>
+        internal void Collect(ZipArchiveCreator zip, CancellationToken cancellationToken)
+        {
+            DateTime now = DateTime.Now;
+            bool fixedPeriod = OneDayCollection || OneWeekCollection || TwoWeekCollection || OneMonthCollection;
+            DateTime start = OneDayCollection ? now.AddDays(-1)
+                : OneWeekCollection ? now.AddDays(-7)
+                : TwoWeekCollection ? now.AddDays(-14)
+                : OneMonthCollection ? now.AddMonths(-1)
+                : StartDate;
+            DateTime end = fixedPeriod ? now : EndDate;
+
+            foreach (string root in new[] { IOResources.ProductDataPath, IOResources.ProductInstallPath }.Where(Directory.Exists))
+            {
+                string rootLabel = new DirectoryInfo(root).Parent?.Name;
+                List<string> files = new List<string>();
+                FindFiles(root, files);
+                foreach (string file in files)
+                {
+                    cancellationToken.ThrowIfCancellationRequested();
+                    string extension = Path.GetExtension(file);
+                    string entryName = rootLabel + "/" + ZipArchiveCreator.GetRelativePath(root, file);
+                    if (IncludeLogs && _logExtensions.Contains(extension, StringComparer.OrdinalIgnoreCase))
+                    {
+                        DateTime lastWrite = File.GetLastWriteTime(file);
+                        if (lastWrite >= start && lastWrite <= end)
+                        {
+                            AddFile(zip, file, "Logs/" + entryName);
+                        }
+                    }
+                    else if (IncludeMinidumpFiles && string.Equals(extension, MinidumpExtension, StringComparison.OrdinalIgnoreCase))
+                    {
+                        AddFile(zip, file, "Minidumps/" + entryName);
+                    }
+                }
+            }
+        }
+
+        #endregion Internal Methods
+
+        #region Private Methods
+
+        /// <summary>
+        /// Adds the files below the folder, at any depth, to files; a folder that cannot be read
+        /// is logged and left out.
+        /// </summary>
+        private static void FindFiles(string folder, List<string> files)
+        {
+            try
+            {
+                files.AddRange(Directory.GetFiles(folder));
+                foreach (string subFolder in Directory.GetDirectories(folder))
+                {
+                    FindFiles(subFolder, files);
+                }
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                Logger.Logger.LogError("Unable to read the folder {0}. Exception: {1}", folder, ex);
+            }
+        }
+
+        /// <summary>
+        /// A file that cannot be read (held exclusively, or gone) is logged and left out.
+        /// </summary>
+        private static void AddFile(ZipArchiveCreator zip, string file, string entryName)
+        {
+            try
+            {
+                zip.AddFile(file, entryName);
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                Logger.Logger.LogError("Unable to collect the file {0}. Exception: {1}", file, ex);
+            }
+        }
+
+        #endregion Private Methods
     }
 }

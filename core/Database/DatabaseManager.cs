@@ -24,6 +24,15 @@ namespace VideoOS.Diagnostics.Tools.Core.Database
 
         #endregion Private Fields
 
+        #region Properties
+
+        /// <summary>
+        /// The tables chosen for export.
+        /// </summary>
+        public IReadOnlyList<Table> SelectedTables => _selectedTables;
+
+        #endregion Properties
+
         #region Public Methods
 
         /// <summary>

@@ -1,10 +1,14 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
+using VideoOS.Diagnostics.Tools.Core.Creators;
 
 namespace VideoOS.Diagnostics.Tools.Core.Managers
 {
     /// <summary>
-    /// The additional files a log collection takes.
+    /// The additional files and folders a log collection takes, below "AdditionalFiles" in the
+    /// archive: a file by its name, a folder by its name with its files at any depth.
     /// </summary>
     public sealed class FileManager
     {
@@ -21,6 +25,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
         #region Private Fields
 
         private readonly List<FileInfo> _files = new List<FileInfo>();
+        private readonly List<DirectoryInfo> _directories = new List<DirectoryInfo>();
 
         #endregion Private Fields
 
@@ -34,8 +39,51 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
         public void Reset()
         {
             _files.Clear();
+            _directories.Clear();
         }
 
         #endregion Public Methods
+
+        #region Internal Methods
+
+        internal void AddDirectory(DirectoryInfo directory)
+        {
+            _directories.Add(directory);
+        }
+
+        /// <summary>
+        /// Adds the files and folders; one that cannot be read is logged and left out.
+        /// </summary>
+        internal void Collect(ZipArchiveCreator zip, CancellationToken cancellationToken)
+        {
+            foreach (FileInfo file in _files)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                Add(file.FullName, () => zip.AddFile(file.FullName, "AdditionalFiles/" + file.Name));
+            }
+            foreach (DirectoryInfo directory in _directories)
+            {
+                cancellationToken.ThrowIfCancellationRequested();
+                Add(directory.FullName, () => zip.AddDirectory(directory.FullName, "AdditionalFiles/" + directory.Name));
+            }
+        }
+
+        #endregion Internal Methods
+
+        #region Private Methods
+
+        private static void Add(string path, Action add)
+        {
+            try
+            {
+                add();
+            }
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            {
+                Logger.Logger.LogError("Unable to collect {0}. Exception: {1}", path, ex);
+            }
+        }
+
+        #endregion Private Methods
     }
 }

@@ -39,6 +39,17 @@ namespace VideoOS.Diagnostics.Tools.Core.Resources
         /// </summary>
         public static string VideoDeviceDrivers { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), ResourceList.VideoOS, "Device Drivers");
 
+        /// <summary>
+        /// The product's install folder. Each server component has a folder here named as the
+        /// component (its VideoOSProcess description), with its program and configuration files.
+        /// </summary>
+        public static string ProductInstallPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), ResourceList.VideoOS);
+
+        /// <summary>
+        /// The product's data folder in ProgramData, where its servers write their logs.
+        /// </summary>
+        public static string ProductDataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ResourceList.VideoOS);
+
         #endregion Properties
     }
 }

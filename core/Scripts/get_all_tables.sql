@@ -1,0 +1,5 @@
+-- Every table of the connected database: schema, table, database, in that order.
+SELECT TABLE_SCHEMA, TABLE_NAME, TABLE_CATALOG
+FROM INFORMATION_SCHEMA.TABLES
+WHERE TABLE_TYPE = 'BASE TABLE'
+ORDER BY TABLE_SCHEMA, TABLE_NAME
