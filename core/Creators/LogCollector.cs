@@ -3,15 +3,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using VideoOS.Diagnostics.Tools.Core.Managers;
 using VideoOS.Diagnostics.Tools.Core.Resources;
 
 namespace VideoOS.Diagnostics.Tools.Core.Creators
 {
     /// <summary>
-    /// The product's log files of a period, and the services' minidump files, for a log
-    /// collection. Both are taken from the product's data folder and its install folder, at any
-    /// depth; in the archive they go below "Logs" and "Minidumps", then the name of the folder that
-    /// holds the product's folder (ProgramData, Program Files), then their path in it.
+    /// The product's log files of a period (those with IOManager's LogFileExtensions), and the
+    /// services' minidump files, for a log collection. Both are taken from the product's data
+    /// folder and its install folder, at any depth; in the archive they go below "Logs" and
+    /// "Minidumps", then the name of the folder that holds the product's folder (ProgramData,
+    /// Program Files), then their path in it.
     /// </summary>
     public sealed class LogCollector
     {
@@ -27,7 +29,6 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
 
         #region Private Fields
 
-        private static readonly string[] _logExtensions = { ".log", ".txt" };
         private const string MinidumpExtension = ".dmp";
 
         #endregion Private Fields
@@ -89,7 +90,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
                     cancellationToken.ThrowIfCancellationRequested();
                     string extension = Path.GetExtension(file);
                     string entryName = rootLabel + "/" + ZipArchiveCreator.GetRelativePath(root, file);
-                    if (IncludeLogs && _logExtensions.Contains(extension, StringComparer.OrdinalIgnoreCase))
+                    if (IncludeLogs && IOManager.Instance.LogFileExtensions.Contains(extension, StringComparer.OrdinalIgnoreCase))
                     {
                         DateTime lastWrite = File.GetLastWriteTime(file);
                         if (lastWrite >= start && lastWrite <= end)

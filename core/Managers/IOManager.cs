@@ -38,6 +38,15 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
 
         #endregion Private Fields
 
+        #region Properties
+
+        /// <summary>
+        /// The extensions of the log files a log collection takes from the product's folders.
+        /// </summary>
+        internal List<string> LogFileExtensions { get; private set; } = GetDefaultExtensions();
+
+        #endregion Properties
+
         #region Directories
 
         /// <summary>
@@ -148,9 +157,17 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
             }
         }
 
+        /// <summary>
+        /// Sets the log-file extensions back to those of the product's logs, .log and .txt.
+        /// </summary>
         public void ResetExtensions()
         {
-            throw new NotImplementedException();
+            LogFileExtensions = GetDefaultExtensions();
+        }
+
+        private static List<string> GetDefaultExtensions()
+        {
+            return new List<string> { ".log", ".txt" };
         }
 
         #endregion Clean-up
