@@ -45,6 +45,11 @@ namespace VideoOS.Diagnostics.Tools.Core.Resources
         /// </summary>
         public static string ProductInstallPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), ResourceList.VideoOS);
 
+        /// <summary>
+        /// The product's data folder in ProgramData, where its servers write their logs.
+        /// </summary>
+        public static string ProductDataPath { get; set; } = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), ResourceList.VideoOS);
+
         #endregion Properties
     }
 }
