@@ -19,7 +19,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
             var time = new DateTime(2024, 5, 17, 10, 30, 15, 250, DateTimeKind.Local);
             var capture = new List<DebugOutput>
             {
-                new DebugOutput(time, "Camera driver", 4120, "Connected to 10.0.0.5 <main stream>"),
+                new DebugOutput(time, "Camera driver", 4120, "Connected <main stream>"),
                 new DebugOutput(time.AddSeconds(2), "Camera driver - 2", 4188, "Frame \u0001\u001b lost & retried")
             };
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mddm");
