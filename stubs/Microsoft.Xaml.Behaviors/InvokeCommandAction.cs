@@ -7,16 +7,12 @@ using System.Windows.Input;
 namespace Microsoft.Xaml.Behaviors
 {
     /// <summary>
-    /// Executes Command with CommandParameter, or, when none is set and PassEventArgsToCommand is
-    /// true, with the event's args.
+    /// Executes Command, with the event's args when PassEventArgsToCommand is true.
     /// </summary>
     public class InvokeCommandAction : Freezable
     {
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.Register(nameof(Command), typeof(ICommand), typeof(InvokeCommandAction));
-
-        public static readonly DependencyProperty CommandParameterProperty =
-            DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(InvokeCommandAction));
 
         public static readonly DependencyProperty PassEventArgsToCommandProperty =
             DependencyProperty.Register(nameof(PassEventArgsToCommand), typeof(bool), typeof(InvokeCommandAction));
@@ -27,12 +23,6 @@ namespace Microsoft.Xaml.Behaviors
             set { SetValue(CommandProperty, value); }
         }
 
-        public object CommandParameter
-        {
-            get { return GetValue(CommandParameterProperty); }
-            set { SetValue(CommandParameterProperty, value); }
-        }
-
         public bool PassEventArgsToCommand
         {
             get { return (bool)GetValue(PassEventArgsToCommandProperty); }
@@ -41,7 +31,7 @@ namespace Microsoft.Xaml.Behaviors
 
         internal void Invoke(EventArgs e)
         {
-            object parameter = CommandParameter ?? (PassEventArgsToCommand ? e : null);
+            object parameter = PassEventArgsToCommand ? e : null;
             if (Command != null && Command.CanExecute(parameter))
                 Command.Execute(parameter);
         }

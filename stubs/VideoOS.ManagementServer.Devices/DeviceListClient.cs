@@ -12,10 +12,7 @@ namespace VideoOS.ManagementServer.Devices
     {
         public DeviceListClient(string serverName)
         {
-            ServerName = serverName;
         }
-
-        public string ServerName { get; }
 
         /// <summary>
         /// The devices the management server knows, each with its driver.

@@ -7,24 +7,15 @@ using System.Windows.Data;
 namespace System.Windows.Controls.DataVisualization.Charting
 {
     /// <summary>
-    /// Its template (Themes/Generic.xaml) is a Border around a Grid whose first child shows the
-    /// Title and whose second child is a Grid holding the EdgePanel "ChartArea", where the series
+    /// Its template (Themes/Generic.xaml) is a Border around a Grid whose first child holds the
+    /// title's row and whose second child is a Grid holding the EdgePanel "ChartArea", where the series
     /// are drawn, and the Legend "Legend", which lists the series' entries.
     /// </summary>
     public class Chart : Control
     {
-        public static readonly DependencyProperty TitleProperty =
-            DependencyProperty.Register(nameof(Title), typeof(object), typeof(Chart));
-
         static Chart()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(Chart), new FrameworkPropertyMetadata(typeof(Chart)));
-        }
-
-        public object Title
-        {
-            get { return GetValue(TitleProperty); }
-            set { SetValue(TitleProperty, value); }
         }
 
         public Collection<PieSeries> Series { get; } = new Collection<PieSeries>();

@@ -1,4 +1,5 @@
-// Stand-in for the maker's SDK (VideoOS.Platform.Messaging): a message with its id and data.
+// Stand-in for the maker's SDK (VideoOS.Platform.Messaging): a message with its id; no receiver
+// here reads its data.
 namespace VideoOS.Platform.Messaging
 {
     public class Message
@@ -6,11 +7,8 @@ namespace VideoOS.Platform.Messaging
         public Message(string messageId, object data)
         {
             MessageId = messageId;
-            Data = data;
         }
 
         public string MessageId { get; }
-
-        public object Data { get; }
     }
 }
