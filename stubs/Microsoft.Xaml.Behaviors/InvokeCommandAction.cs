@@ -7,12 +7,16 @@ using System.Windows.Input;
 namespace Microsoft.Xaml.Behaviors
 {
     /// <summary>
-    /// Executes Command, with the event's args when PassEventArgsToCommand is true.
+    /// Executes Command with CommandParameter, or, when none is set and PassEventArgsToCommand is
+    /// true, with the event's args.
     /// </summary>
     public class InvokeCommandAction : Freezable
     {
         public static readonly DependencyProperty CommandProperty =
             DependencyProperty.Register(nameof(Command), typeof(ICommand), typeof(InvokeCommandAction));
+
+        public static readonly DependencyProperty CommandParameterProperty =
+            DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(InvokeCommandAction));
 
         public static readonly DependencyProperty PassEventArgsToCommandProperty =
             DependencyProperty.Register(nameof(PassEventArgsToCommand), typeof(bool), typeof(InvokeCommandAction));
@@ -23,6 +27,12 @@ namespace Microsoft.Xaml.Behaviors
             set { SetValue(CommandProperty, value); }
         }
 
+        public object CommandParameter
+        {
+            get { return GetValue(CommandParameterProperty); }
+            set { SetValue(CommandParameterProperty, value); }
+        }
+
         public bool PassEventArgsToCommand
         {
             get { return (bool)GetValue(PassEventArgsToCommandProperty); }
@@ -31,7 +41,7 @@ namespace Microsoft.Xaml.Behaviors
 
         internal void Invoke(EventArgs e)
         {
-            object parameter = PassEventArgsToCommand ? e : null;
+            object parameter = CommandParameter ?? (PassEventArgsToCommand ? e : null);
             if (Command != null && Command.CanExecute(parameter))
                 Command.Execute(parameter);
         }
