@@ -1,4 +1,4 @@
-using System.IO;
+using VideoOS.Diagnostics.Tools.Core.Assembly;
 
 namespace VideoOS.Diagnostics.Tools.Core.Scripts
 {
@@ -12,11 +12,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Scripts
     {
         public static string GetScriptByName(string name)
         {
-            using (Stream stream = typeof(Scripts).Assembly.GetManifestResourceStream("Scripts." + name + ".sql"))
-            using (StreamReader reader = new StreamReader(stream))
-            {
-                return reader.ReadToEnd();
-            }
+            return AssemblyHelper.GetEmbededFileContent("Scripts." + name + ".sql");
         }
     }
 }
