@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Management;
+using VideoOS.Diagnostics.Tools.Core.SystemData.Collectors;
 
 namespace VideoOS.Diagnostics.Tools.Core.Helpers
 {
@@ -11,11 +12,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Helpers
         /// </summary>
         public static IEnumerable<ManagementObject> GetManagementObjectsWMI(string property, string scope, string wmiClass, string value)
         {
-            var query = new SelectQuery(wmiClass, string.Format("{0} LIKE '%{1}%'", property, value));
-            using (var searcher = new ManagementObjectSearcher(new ManagementScope(scope), query))
-            {
-                return searcher.Get().Cast<ManagementObject>().ToList();
-            }
+            return WmiReader.Get(scope, string.Format("SELECT * FROM {0} WHERE {1} LIKE '%{2}%'", wmiClass, property, value)).Cast<ManagementObject>().ToList();
         }
     }
 }

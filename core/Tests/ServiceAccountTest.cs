@@ -3,14 +3,14 @@ using System.Collections.Generic;
 using System.Management;
 using System.Runtime.InteropServices;
 using VideoOS.Diagnostics.Tools.Core.Enumerations;
-using VideoOS.Diagnostics.Tools.Core.Resources;
+using VideoOS.Diagnostics.Tools.Core.SystemData.Collectors;
 
 namespace VideoOS.Diagnostics.Tools.Core.Tests
 {
     /// <summary>
-    /// Whether the tool runs under the same user as the product's services (the services whose
-    /// program is under IOResources.ProductInstallPath), as the version dialog asks. The services
-    /// are read through WMI, on Windows only.
+    /// Whether the tool runs under the same user as the product's services (those of
+    /// ServicesCollector.GetProductServices), as the version dialog asks. The services are read
+    /// through WMI, on Windows only.
     /// </summary>
     public class ServiceAccountTest : TestBase
     {
@@ -40,23 +40,13 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
                 string user = Environment.UserDomainName + "\\" + Environment.UserName;
                 int services = 0;
                 List<string> otherAccounts = new List<string>();
-                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT Name, StartName, PathName FROM Win32_Service"))
-                using (ManagementObjectCollection found = searcher.Get())
+                foreach (ManagementBaseObject service in ServicesCollector.GetProductServices())
                 {
-                    foreach (ManagementBaseObject service in found)
+                    services++;
+                    string account = service["StartName"] as string;
+                    if (!string.Equals(account, user, StringComparison.OrdinalIgnoreCase))
                     {
-                        string path = service["PathName"] as string;
-                        if (path == null || path.IndexOf(IOResources.ProductInstallPath, StringComparison.OrdinalIgnoreCase) < 0)
-                        {
-                            continue;
-                        }
-
-                        services++;
-                        string account = service["StartName"] as string;
-                        if (!string.Equals(account, user, StringComparison.OrdinalIgnoreCase))
-                        {
-                            otherAccounts.Add(service["Name"] + " (" + account + ")");
-                        }
+                        otherAccounts.Add(service["DisplayName"] + " (" + account + ")");
                     }
                 }
 

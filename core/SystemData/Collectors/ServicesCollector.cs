@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Management;
-using VideoOS.Diagnostics.Tools.Core.Resources;
+using VideoOS.Diagnostics.Tools.Core.Helpers;
 using VideoOS.Diagnostics.Tools.Core.SystemData.ElementCollections;
 using VideoOS.Diagnostics.Tools.Core.SystemData.Elements;
 
@@ -40,9 +40,8 @@ namespace VideoOS.Diagnostics.Tools.Core.SystemData.Collectors
         /// </summary>
         public static List<ManagementBaseObject> GetProductServices()
         {
-            string folder = @"\" + ResourceList.VideoOS + @"\";
             return WmiReader.Get(@"root\cimv2", "SELECT DisplayName, State, Status, StartMode, StartName, PathName, ProcessId FROM Win32_Service")
-                .Where(service => WmiReader.Text(service, "PathName").IndexOf(folder, System.StringComparison.OrdinalIgnoreCase) >= 0)
+                .Where(service => RegistryHelper.IsInProductFolder(WmiReader.Text(service, "PathName")))
                 .OrderBy(service => WmiReader.Text(service, "DisplayName"))
                 .ToList();
         }
