@@ -38,9 +38,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
         /// <summary>
         /// Raised once a site's configuration is complete.
         /// </summary>
-#pragma warning disable CS0067
         public event EventHandler<SiteInformationAvailableEventArgs> OnSiteInformationAvailable;
-#pragma warning restore CS0067
 
         #endregion Events
 

@@ -14,7 +14,7 @@ namespace VideoOS.Diagnostics.Tools.Core.SystemData.Collectors
     {
         #region Private Fields
 
-        private static readonly string PluginFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), ResourceList.VideoOS, "MIPPlugins");
+        private static readonly string PluginFolder = Path.Combine(IOResources.ProductInstallPath, "MIPPlugins");
 
         #endregion Private Fields
 
