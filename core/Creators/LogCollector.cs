@@ -95,12 +95,12 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
                         DateTime lastWrite = File.GetLastWriteTime(file);
                         if (lastWrite >= start && lastWrite <= end)
                         {
-                            AddFile(zip, file, "Logs/" + entryName);
+                            FileManager.Add(file, () => zip.AddFile(file, "Logs/" + entryName));
                         }
                     }
                     else if (IncludeMinidumpFiles && string.Equals(extension, MinidumpExtension, StringComparison.OrdinalIgnoreCase))
                     {
-                        AddFile(zip, file, "Minidumps/" + entryName);
+                        FileManager.Add(file, () => zip.AddFile(file, "Minidumps/" + entryName));
                     }
                 }
             }
@@ -127,21 +127,6 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
             catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
                 Logger.Logger.LogError("Unable to read the folder {0}. Exception: {1}", folder, ex);
-            }
-        }
-
-        /// <summary>
-        /// A file that cannot be read (held exclusively, or gone) is logged and left out.
-        /// </summary>
-        private static void AddFile(ZipArchiveCreator zip, string file, string entryName)
-        {
-            try
-            {
-                zip.AddFile(file, entryName);
-            }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
-            {
-                Logger.Logger.LogError("Unable to collect the file {0}. Exception: {1}", file, ex);
             }
         }
 

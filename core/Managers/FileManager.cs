@@ -68,11 +68,11 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
             }
         }
 
-        #endregion Internal Methods
-
-        #region Private Methods
-
-        private static void Add(string path, Action add)
+        /// <summary>
+        /// Runs add, which adds the file or folder at path; a file that cannot be read (held
+        /// exclusively, or gone) is logged and left out.
+        /// </summary>
+        internal static void Add(string path, Action add)
         {
             try
             {
@@ -84,6 +84,6 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
             }
         }
 
-        #endregion Private Methods
+        #endregion Internal Methods
     }
 }
