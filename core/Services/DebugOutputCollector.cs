@@ -10,8 +10,8 @@ namespace VideoOS.Diagnostics.Tools.Core.Services
     /// process. It listens as a debug-output viewer does: a process writing debug output waits for
     /// DBWIN_BUFFER_READY, puts its id and text into the shared DBWIN_BUFFER and signals
     /// DBWIN_DATA_READY. The Global\ names are those of session 0, where the services and their
-    /// proxy processes run; creating them needs administrator rights. The objects get an empty
-    /// access list so that processes of any account can write to them.
+    /// proxy processes run; creating them needs administrator rights. The objects get no access
+    /// list (a null DACL) so that processes of any account can write to them.
     /// </summary>
     public static class DebugOutputCollector
     {
