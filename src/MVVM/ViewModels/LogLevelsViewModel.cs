@@ -554,6 +554,10 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                             CheckRestartServicesCompleted();
                         }));
                     }
+                    else
+                    {
+                        throw new InvalidOperationException("The service did not start; see the log.");
+                    }
                 }
                 else
                 {

@@ -886,7 +886,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 }
                 else
                 {
-                    MainVM.ShowMessageBox(UI.Controls.CustomMessageBox.MessageBoxType.Error, "Collection Failed", "OK");
+                    MainVM.ShowMessageBox(UI.Controls.CustomMessageBox.MessageBoxType.Error, "Collection Failed", "The report could not be saved.", "OK");
                 }
             }
             IsSavedReport = performedSave;
