@@ -67,7 +67,8 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
         /// <summary>
         /// Adds the log files last written in the period and, when asked for, every minidump file.
         /// The period is the last day, week, two weeks or month up to now when one of those is
-        /// chosen, else StartDate to EndDate.
+        /// chosen, else StartDate to EndDate. The last day counts whole: a file last written on it,
+        /// at any hour, is in.
         /// </summary>
         internal void Collect(ZipArchiveCreator zip, CancellationToken cancellationToken)
         {
@@ -78,7 +79,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
                 : TwoWeekCollection ? now.AddDays(-14)
                 : OneMonthCollection ? now.AddMonths(-1)
                 : StartDate;
-            DateTime end = fixedPeriod ? now : EndDate;
+            DateTime end = (fixedPeriod ? now : EndDate).Date.AddDays(1);
 
             foreach (string root in new[] { IOResources.ProductDataPath, IOResources.ProductInstallPath }.Where(Directory.Exists))
             {
@@ -93,7 +94,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
                     if (IncludeLogs && IOManager.Instance.LogFileExtensions.Contains(extension, StringComparer.OrdinalIgnoreCase))
                     {
                         DateTime lastWrite = File.GetLastWriteTime(file);
-                        if (lastWrite >= start && lastWrite <= end)
+                        if (lastWrite >= start && lastWrite < end)
                         {
                             FileManager.Add(file, () => zip.AddFile(file, "Logs/" + entryName));
                         }

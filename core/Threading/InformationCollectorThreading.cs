@@ -49,52 +49,52 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
         {
             ProgressController progressController = UIConsoleManagerService.Instance.GetProgressController();
             ZipArchiveCreator zip = ZipArchiveCreator.Instance;
-            using (CancellationTokenSource cancellation = new CancellationTokenSource())
+            // Not disposed: ProgressController.Cancel may still call the handler below after the
+            // run has ended, when an earlier handler (the dialog's) has waited for the run.
+            CancellationTokenSource cancellation = new CancellationTokenSource();
+            EventHandler canceled = (sender, e) => cancellation.Cancel();
+            progressController.Canceled += canceled;
+            // A cancel before the run started counts too.
+            if (UIConsoleManagerService.Instance.GetIsCancelled() == true)
             {
-                EventHandler canceled = (sender, e) => cancellation.Cancel();
-                progressController.Canceled += canceled;
-                // A cancel before the run started counts too.
-                if (UIConsoleManagerService.Instance.GetIsCancelled() == true)
-                {
-                    cancellation.Cancel();
-                }
+                cancellation.Cancel();
+            }
 
-                try
-                {
-                    CancellationToken cancellationToken = cancellation.Token;
-                    IOManager.Instance.CleanTempFolder();
-                    zip.Open();
+            try
+            {
+                CancellationToken cancellationToken = cancellation.Token;
+                IOManager.Instance.CleanTempFolder();
+                zip.Open();
 
-                    List<KeyValuePair<string, Action>> steps = GetSteps(zip, cancellationToken);
-                    for (int i = 0; i < steps.Count; i++)
-                    {
-                        cancellationToken.ThrowIfCancellationRequested();
-                        UIConsoleManagerService.Instance.SetMessage(steps[i].Key, 100.0 * i / steps.Count);
-                        steps[i].Value();
-                    }
+                List<KeyValuePair<string, Action>> steps = GetSteps(zip, cancellationToken);
+                for (int i = 0; i < steps.Count; i++)
+                {
                     cancellationToken.ThrowIfCancellationRequested();
-                    UIConsoleManagerService.Instance.SetMessage("Writing the archive", 100.0);
-                    zip.Close();
+                    UIConsoleManagerService.Instance.SetMessage(steps[i].Key, 100.0 * i / steps.Count);
+                    steps[i].Value();
                 }
-                catch (OperationCanceledException)
+                cancellationToken.ThrowIfCancellationRequested();
+                UIConsoleManagerService.Instance.SetMessage("Writing the archive", 100.0);
+                zip.Close();
+            }
+            catch (OperationCanceledException)
+            {
+                Logger.Logger.LogInfo("The log collection was cancelled.");
+            }
+            catch (Exception ex)
+            {
+                Logger.Logger.LogError("The log collection failed. Exception: {0}", ex);
+                Exception = ex;
+            }
+            finally
+            {
+                zip.Close();
+                if (cancellation.IsCancellationRequested || Exception != null)
                 {
-                    Logger.Logger.LogInfo("The log collection was cancelled.");
+                    IOManager.Instance.CleanUncompleteFile(zip.ZipSavePath);
                 }
-                catch (Exception ex)
-                {
-                    Logger.Logger.LogError("The log collection failed. Exception: {0}", ex);
-                    Exception = ex;
-                }
-                finally
-                {
-                    zip.Close();
-                    if (cancellation.IsCancellationRequested || Exception != null)
-                    {
-                        IOManager.Instance.CleanUncompleteFile(zip.ZipSavePath);
-                    }
-                    IOManager.Instance.CleanTempFolder();
-                    progressController.Canceled -= canceled;
-                }
+                IOManager.Instance.CleanTempFolder();
+                progressController.Canceled -= canceled;
             }
 
             OnInformationCollectionCompleted?.Invoke(this, EventArgs.Empty);

@@ -45,11 +45,13 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
         }
 
         /// <summary>
-        /// Starts a new run: the cancel of an earlier run no longer counts.
+        /// Starts a new run: the cancel of an earlier run no longer counts, and the earlier runs'
+        /// Canceled handlers are dropped.
         /// </summary>
         public void Reset()
         {
             IsCancelled = false;
+            Canceled = null;
         }
 
         #endregion Public Methods

@@ -55,6 +55,18 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
         }
 
         [Fact]
+        public void TheLastDayOfThePeriodCountsWhole()
+        {
+            // Written later today, after the switch was read, as the services' logs are during the run.
+            WriteLog("today.log", DateTime.Today.AddDays(1).AddTicks(-1));
+            WriteLog("tomorrow.log", DateTime.Today.AddDays(1));
+
+            RunCommandLine(new Dictionary<string, string> { { "LOGS", "3d" } });
+
+            Assert.Equal(new[] { "Logs/ProgramData/Logs/today.log" }, ReadZipEntries());
+        }
+
+        [Fact]
         public void IncludeListAddsTheListedFile()
         {
             string extra = Path.Combine(_root, "extra.txt");
@@ -120,6 +132,33 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
             Assert.False(File.Exists(ZipArchiveCreator.Instance.ZipSavePath));
             Assert.True(canceled && completed);
             Assert.True(UIConsoleManagerService.Instance.GetIsCancelled());
+            Assert.Null(collector.Exception);
+        }
+
+        [Fact]
+        public void CancelAfterTheRunEndedReachesOnlyThisRunsHandlers()
+        {
+            UIConsoleManagerService.Instance.IsCommandLine = false;
+            ZipArchiveCreator.Instance.Reset();
+            ZipArchiveCreator.Instance.ZipFileName = string.Format(ResourceList.ZipFileName, Environment.MachineName, "test");
+            bool earlierRunCanceled = false;
+            UIConsoleManagerService.Instance.GetProgressController().Canceled += (sender, e) => earlierRunCanceled = true;
+            InformationCollectorThreading collector = new InformationCollectorThreading();
+            Thread thread = new Thread(collector.Run) { IsBackground = true, Name = "InformationCollection Task" };
+            using (ManualResetEventSlim atStep = new ManualResetEventSlim(), release = new ManualResetEventSlim())
+            {
+                EventHandler<ProgressEventArgs> progress = (sender, e) => { atStep.Set(); release.Wait(); };
+                ProgressController.Instance.OnProgressChanged += progress;
+                // As the dialog: its handler, subscribed before the run, waits while the run ends.
+                UIConsoleManagerService.Instance.GetProgressController().Reset();
+                UIConsoleManagerService.Instance.GetProgressController().Canceled += (sender, e) => { release.Set(); thread.Join(); };
+                thread.Start();
+                atStep.Wait();
+                ProgressController.Instance.Cancel();
+                ProgressController.Instance.OnProgressChanged -= progress;
+            }
+
+            Assert.False(earlierRunCanceled);
             Assert.Null(collector.Exception);
         }
 
