@@ -4,19 +4,24 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using Microsoft.Data.SqlClient;
+using System.Data.SqlClient;
 using VideoOS.Diagnostics.Tools.Core.Database;
 using VideoOS.Diagnostics.Tools.Core.Helpers;
 using VideoOS.Diagnostics.Tools.Core.Managers;
 using VideoOS.Diagnostics.Tools.Core.MVVM.Database;
 using VideoOS.Utilities.Database;
 
+// System.Data.SqlClient is marked obsolete; it is the client the product's connection strings are
+// written for (it does not force encryption).
+#pragma warning disable CS0618
+
 namespace VideoOS.Diagnostics.Tools.Core.Creators
 {
     /// <summary>
     /// The database backups or table exports of a log collection, below "Database" in the archive:
     /// a full copy-only backup "&lt;database&gt;.bak" of the surveillance database (the management
-    /// server's, else the event server's) and of the log server's, or each table chosen in
+    /// server's, else the event server's) and of the log server's, written by the SQL Server on
+    /// this machine into its own backup folder and removed once in the archive, or each table chosen in
     /// DatabaseManager as "&lt;database&gt;.&lt;schema&gt;.&lt;table&gt;.csv" with a header line.
     /// </summary>
     public sealed class DatabaseCreator
@@ -57,21 +62,20 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
         #region Internal Methods
 
         /// <summary>
-        /// Writes the backups and exports into the folder and adds them. The SQL Server writes a
-        /// backup itself, so the folder must be one it can write to. A database or table that
-        /// fails is logged and left out.
+        /// Adds the backups, and writes the exports into the folder and adds them. A database or
+        /// table that fails is logged and left out.
         /// </summary>
         internal void Create(ZipArchiveCreator zip, string folder, CancellationToken cancellationToken)
         {
             Directory.CreateDirectory(folder);
             if (IncludeDatabaseBackup)
             {
-                Backup(ProductDetails.IsManagementServerInstalled ? SqlConnectionServerType.ManagementServer : SqlConnectionServerType.EventServer, folder);
+                Backup(ProductDetails.IsManagementServerInstalled ? SqlConnectionServerType.ManagementServer : SqlConnectionServerType.EventServer, zip);
             }
             cancellationToken.ThrowIfCancellationRequested();
             if (IncludeLogServerBackup)
             {
-                Backup(SqlConnectionServerType.LogServer, folder);
+                Backup(SqlConnectionServerType.LogServer, zip);
             }
             if (ExportDatabaseTables)
             {
@@ -88,16 +92,39 @@ namespace VideoOS.Diagnostics.Tools.Core.Creators
 
         #region Private Methods
 
-        private static void Backup(SqlConnectionServerType serverType, string folder)
+        /// <summary>
+        /// The SQL Server writes the backup under its own account, so it goes to the server's
+        /// default backup folder (a bare file name, unique so that no other backup is overwritten);
+        /// msdb gives the written file's path.
+        /// </summary>
+        private static void Backup(SqlConnectionServerType serverType, ZipArchiveCreator zip)
         {
             try
             {
-                // A backup outlasts the default command time-out, so this connection has none.
                 SqlConnectionManager server = new SqlManager(serverType).SqlConnectionManager;
-                SqlConnectionManager connection = new SqlConnectionManager(new SqlConnectionStringBuilder(server.ConnectionString) { CommandTimeout = 0 }.ConnectionString);
-                connection.ExecuteQuery("BACKUP DATABASE @database TO DISK = @path WITH COPY_ONLY, INIT",
-                    new SqlParameter("@database", server.DatabaseName),
-                    new SqlParameter("@path", Path.Combine(folder, server.DatabaseName + ".bak")));
+                string fileName = server.DatabaseName + "_" + Guid.NewGuid().ToString("N") + ".bak";
+                using (SqlConnection connection = new SqlConnection(server.ConnectionString))
+                // A backup outlasts the default command time-out, so this command has none.
+                using (SqlCommand backup = new SqlCommand(
+                    "BACKUP DATABASE @database TO DISK = @file WITH COPY_ONLY, INIT; " +
+                    "SELECT TOP 1 family.physical_device_name FROM msdb.dbo.backupset AS backupSet " +
+                    "JOIN msdb.dbo.backupmediafamily AS family ON family.media_set_id = backupSet.media_set_id " +
+                    "WHERE backupSet.database_name = @database AND RIGHT(family.physical_device_name, LEN(@file)) = @file " +
+                    "ORDER BY backupSet.backup_set_id DESC", connection) { CommandTimeout = 0 })
+                {
+                    backup.Parameters.Add(new SqlParameter("@database", server.DatabaseName));
+                    backup.Parameters.Add(new SqlParameter("@file", fileName));
+                    connection.Open();
+                    string path = (string)backup.ExecuteScalar();
+                    try
+                    {
+                        zip.AddFile(path, "Database/" + server.DatabaseName + ".bak");
+                    }
+                    finally
+                    {
+                        File.Delete(path);
+                    }
+                }
             }
             catch (Exception ex)
             {

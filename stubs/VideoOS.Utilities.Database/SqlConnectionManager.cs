@@ -1,6 +1,6 @@
 // Stand-in for the maker's database utilities (VideoOS.Utilities.Database): one database
-// connection, whose work is handed on to Microsoft.Data.SqlClient.
-using Microsoft.Data.SqlClient;
+// connection, whose work is handed on to System.Data.SqlClient.
+using System.Data.SqlClient;
 
 namespace VideoOS.Utilities.Database
 {
