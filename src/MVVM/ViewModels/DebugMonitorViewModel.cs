@@ -873,15 +873,15 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                             proxySrvDriverName = commandLineArguments.Substring(commandLineArguments.LastIndexOf(".exe") + 7, commandLineArguments.IndexOf('_') - commandLineArguments.LastIndexOf(".exe") - 7);
                             var splitProxySrvDriverName = proxySrvDriverName.Split('-');
                             // A "id-suffix" form is shown as "driver name - suffix". An ID missing
-                            // from the CSV throws KeyNotFoundException, which is also swallowed,
-                            // so that process is not captured.
+                            // from the CSV is shown as the ID itself.
+                            string driverName = driverNameIdRelations.TryGetValue(splitProxySrvDriverName[0], out string listedName) ? listedName : splitProxySrvDriverName[0];
                             if (splitProxySrvDriverName.Length > 1)
                             {
-                                availableProcesses.Add(process.Id, driverNameIdRelations[splitProxySrvDriverName[0]] + " - " + splitProxySrvDriverName[1]);
+                                availableProcesses.Add(process.Id, driverName + " - " + splitProxySrvDriverName[1]);
                             }
                             else
                             {
-                                availableProcesses.Add(process.Id, driverNameIdRelations[proxySrvDriverName]);
+                                availableProcesses.Add(process.Id, driverName);
                             }
                         }
                         catch (Exception)
