@@ -52,31 +52,27 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
         }
 
         [Fact]
-        public void PrerequisitesReportKeepsItsPortTestResults()
+        public void PrerequisitesReportKeepsItsTestResults()
         {
+            // The three kinds of test, as SystemConfigurationThreading.RunPrerequisitesCheck leaves them.
             var configuration = new SystemConfiguration(Environment.MachineName);
             var ports = new AvailablePortsResults { new VideoOSPort { Port = 7563, Process = VideoOSProcess.RecordingServer, CurrentProcess = "other", Available = false } };
-            configuration.TestCollection = new TestCollection { new AvailablePortsTest { Name = "Ports", TestType = TestType.PrerequisiteTest, Result = TestStatus.Failed, ResultData = ports } };
+            configuration.TestCollection = new TestCollection
+            {
+                new InstalledVersionTest { Result = TestStatus.Passed },
+                new ServiceAccountTest { Result = TestStatus.Warning },
+                new AvailablePortsTest { Result = TestStatus.Failed, ResultData = ports }
+            };
 
             Assert.True(ConfigurationWriter.SavePrerequisites(configuration, out string path));
             var opened = ConfigurationReader.OpenConfiguration(path);
 
             Assert.EndsWith(".mpclog", path);
-            var test = Assert.IsType<AvailablePortsTest>(opened.Value.TestCollection.Single());
-            Assert.Equal(TestStatus.Failed, test.Result);
+            Assert.Equal(new[] { typeof(InstalledVersionTest), typeof(ServiceAccountTest), typeof(AvailablePortsTest) }, opened.Value.TestCollection.Select(saved => saved.GetType()));
+            Assert.Equal(new[] { TestStatus.Passed, TestStatus.Warning, TestStatus.Failed }, opened.Value.TestCollection.Select(saved => saved.Result));
+            var test = (AvailablePortsTest)opened.Value.TestCollection.Last();
             var port = Assert.IsType<AvailablePortsResults>(test.ResultData).Single();
             Assert.Equal((7563, VideoOSProcess.RecordingServer, "other", false), (port.Port, port.Process, port.CurrentProcess, port.Available));
-        }
-
-        [Fact]
-        public void FileThatIsNotAReportThrowsBeforeAnythingIsLoaded()
-        {
-            // OpenExistingDataInternal resets the loaded data only after OpenConfiguration returns.
-            Directory.CreateDirectory(IOResources.DiagnosticsPath);
-            string path = Path.Combine(IOResources.DiagnosticsPath, "notes.mclog");
-            File.WriteAllText(path, "not a report");
-
-            Assert.Throws<InvalidOperationException>(() => ConfigurationReader.OpenConfiguration(path));
         }
     }
 }

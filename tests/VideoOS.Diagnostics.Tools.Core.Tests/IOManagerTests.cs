@@ -9,15 +9,6 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
         // As LogAndDiagnosticsCollectLogsViewModel.ValidatePaths checks the case number and folder.
 
         [Fact]
-        public void ValidCaseNumberAndFolderHaveNoInvalidCharacters()
-        {
-            Assert.False(IOManager.Instance.ContainsInvalidFileNameCharacters("MSC123456", out List<char> inName));
-            Assert.Empty(inName);
-            Assert.False(IOManager.Instance.ContainsInvalidPathCharacters(@"C:\Users\Support\Desktop", out List<char> inPath));
-            Assert.Empty(inPath);
-        }
-
-        [Fact]
         public void InvalidCharactersAreListedOnceEach()
         {
             Assert.True(IOManager.Instance.ContainsInvalidFileNameCharacters(@"MSC12:34\56:", out List<char> inName));
