@@ -100,7 +100,7 @@ namespace VideoOS.Diagnostics.Tool
                 if (System.Environment.GetCommandLineArgs().Count() == 2)
                 {
                     // Check if file can be opened
-                    Regex r = new Regex(@"([a-z]|[A-Z]):\\.*.mclog");
+                    Regex r = new Regex(@"^([a-z]|[A-Z]):\\.*\.mclog$");
                     Match argumentMatch = r.Match(System.Environment.GetCommandLineArgs()[1]);
 
                     if (argumentMatch.Success)
@@ -124,8 +124,8 @@ namespace VideoOS.Diagnostics.Tool
                     string arg = System.Environment.GetCommandLineArgs()[i];
 
                     Match m = match.Match(arg);
-                    // Add throws if the same switch name appears twice.
-                    if (m.Success)
+                    // A switch name given twice is an invalid argument, as any other bad format.
+                    if (m.Success && !argPairs.ContainsKey(m.Groups[1].Value))
                     {
                         //Properly written commandline argument. Split into a key-value-pair
                         argPairs.Add(m.Groups[1].Value, m.Groups[2].Value);
@@ -164,14 +164,7 @@ namespace VideoOS.Diagnostics.Tool
             // close.
             if (mutex.WaitOne(TimeSpan.Zero, true)) 
             {
-                mainPage = new MainWindow();
-
-                //Handle OEM colors
-                SetOEMAttributes(mainPage);
-
-                // Run blocks until the window closes, so the mutex is released only after that.
-                app.Run(mainPage);
-                mutex.ReleaseMutex();
+                // Attached before the window is created, so the window's own assemblies resolve too.
                 // Assemblies are resolved from embedded resources named after the requested simple
                 // name. For example, a request for "Foo" reads
                 // "VideoOS.Diagnostics.Tools.DiagnosticsTool.EmbededResources.Foo.dll".
@@ -184,6 +177,13 @@ namespace VideoOS.Diagnostics.Tool
 
                     using (var stream = executing.GetManifestResourceStream(resourceName))
                     {
+                        // A name with no embedded resource, such as a satellite resources assembly,
+                        // is left to the default lookup.
+                        if (stream == null)
+                        {
+                            return null;
+                        }
+
                         // Read the bytes from the resource into a byte array
                         byte[] assemblyData = new byte[stream.Length];
                         stream.Read(assemblyData, 0, assemblyData.Length);
@@ -192,6 +192,15 @@ namespace VideoOS.Diagnostics.Tool
                         return Assembly.Load(assemblyData);
                     }
                 };
+
+                mainPage = new MainWindow();
+
+                //Handle OEM colors
+                SetOEMAttributes(mainPage);
+
+                // Run blocks until the window closes, so the mutex is released only after that.
+                app.Run(mainPage);
+                mutex.ReleaseMutex();
             }
             else
             {
