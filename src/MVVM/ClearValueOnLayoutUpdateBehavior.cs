@@ -32,6 +32,12 @@ namespace VideoOS.Diagnostics.Tool.MVVM
             }
         }
 
+        protected override void OnDetaching()
+        {
+            AssociatedObject.LayoutUpdated -= AssociatedObject_LayoutUpdated;
+            base.OnDetaching();
+        }
+
         private void AssociatedObject_LayoutUpdated(object sender, EventArgs e)
         {
             // This runs on every layout pass, so any local value or binding on Property is removed

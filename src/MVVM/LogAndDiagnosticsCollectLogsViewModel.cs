@@ -687,9 +687,9 @@ namespace VideoOS.Diagnostics.Tool.MVVM
             {
                 return _tableSelectionPillCloseCommand ?? (_tableSelectionPillCloseCommand = new RelayCommand<object>(param =>
                 {
-                    // The match is looked up in TablesList, not SelectedTables; Remove works by
-                    // reference, so only the same item instance is removed.
-                    SelectedTables.Remove(TablesList.FirstOrDefault(p => p.Data.Equals(param as string)));
+                    // The match is looked up in SelectedTables, which also holds tables of a schema
+                    // selected before the current one.
+                    SelectedTables.Remove(SelectedTables.FirstOrDefault(p => p.Data.Equals(param as string)));
                 }));
             }
         }
@@ -1528,11 +1528,12 @@ namespace VideoOS.Diagnostics.Tool.MVVM
         void IncludeEventViewerLogs(bool collectDefault = false)
         {
             // Each log is added when selected individually, when "all" is set, or for a default
-            // collection; the include flag below is true whenever any one of these applies.
+            // collection; the include flag below is true whenever any one of these applies. The
+            // exporter's list is rebuilt on each Collect, so an earlier press that stopped on an
+            // error leaves none of its logs in it.
+            EventViewerExporter.Instance.LogsToExport.Clear();
             if (EventViewerAllFiles || EventViewerApplication || collectDefault)
             {
-                // Adds to the exporter's list without clearing it first; that list starts empty
-                // only after Cleanup resets the exporter.
                 EventViewerExporter.Instance.LogsToExport.Add(EventViewerLog.Application);
             }
             if (EventViewerAllFiles || EventViewerSecurity || collectDefault)

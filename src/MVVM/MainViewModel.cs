@@ -250,11 +250,11 @@ namespace VideoOS.Diagnostics.Tool.MVVM
                                 e.Handled = true;
                                 return;
                             }
-                            // Walks up through templated parents until it reaches the TabItem that
-                            // owns the clicked element.
+                            // Walks up through templated parents, or the visual parent of an element
+                            // that has none, until it reaches the TabItem that owns the clicked element.
                             while (originalSender != null && !(originalSender.TemplatedParent is TabItem))
-                                originalSender = VisualTreeHelper.GetParent(originalSender.TemplatedParent) as FrameworkElement;
-                            (originalSender.TemplatedParent as TabItem)?.Focus();
+                                originalSender = VisualTreeHelper.GetParent(originalSender.TemplatedParent ?? originalSender) as FrameworkElement;
+                            (originalSender?.TemplatedParent as TabItem)?.Focus();
                         }
                     }
                     else if (param is KeyEventArgs)

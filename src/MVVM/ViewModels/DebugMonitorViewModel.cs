@@ -810,6 +810,11 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
 
         private void OnWorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A stop pressed while the processes were loading, or a later start's worker, leaves
+            // this capture unstarted.
+            if (!IsInLiveMode || sender != worker)
+                return;
+
             // The collection and view are recreated for each capture, so events from a previous
             // session are not mixed into the new report.
             DebugEvents = new ObservableCollection<DebugOutput>();
@@ -947,8 +952,8 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 if(availableProcesses.ContainsKey(pid))
                 {
                     // The last two characters are dropped, assumed to be a line terminator. Text
-                    // shorter than two characters makes Remove throw.
-                    DebugEvents.Add(new DebugOutput(DateTime.Now, availableProcesses[pid], pid, text.Remove(text.Count() - 2)));
+                    // shorter than two characters is kept whole.
+                    DebugEvents.Add(new DebugOutput(DateTime.Now, availableProcesses[pid], pid, text.Count() < 2 ? text : text.Remove(text.Count() - 2)));
 
                     LogsNotSaved = true;
                     IsEventsListEmpty = false;

@@ -49,6 +49,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         private RelayCommand<object> _SaveCommand = null;
         private RelayCommand<object> _LogLevelChangedCommand = null;
         private object restartServicesLock = new object();
+        private object iniFilesLock = new object();
 
         #endregion Private Fields
 
@@ -524,6 +525,8 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         private void UpdateAndRestartService(RestartComponentItem restartComponent)
         {
             List<LogLevelItemMetadata> logItems = restartComponent.LogItems;
+            // Set while the service is stopped and not yet started again.
+            bool startPending = false;
 
             try
             {
@@ -531,6 +534,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 //Stop service
                 if (ServiceManager.StopService(restartComponent.ServiceController))
                 {
+                    startPending = true;
                     Application.Current.Dispatcher.BeginInvoke(new Action(() => restartComponent.StatusText = "Saving configuration..."));
                     foreach (LogLevelItemMetadata log in logItems)
                     {
@@ -542,9 +546,15 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                     //Recording Server IsIniFile section
                     if (restartComponent.ComponentType == ComponentType.Service && restartComponent.ServiceController.DisplayName.Contains("Recording Server"))
                     {
-                        SaveAndUpdateIniFilesLogLevels();
+                        // Main and failover Recording Server tasks run in parallel; the first
+                        // one writes the ini files, and the second then finds no change left.
+                        lock (iniFilesLock)
+                        {
+                            SaveAndUpdateIniFilesLogLevels();
+                        }
                     }
                     Application.Current.Dispatcher.BeginInvoke(new Action(() => restartComponent.StatusText = "Starting service..."));
+                    startPending = false;
                     if (ServiceManager.StartService(restartComponent.ServiceController))
                     {
                         Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -573,6 +583,9 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             catch (Exception ex)
             {
                 Logger.LogError("Unable to save Configuration file for service \"{0}\". Exception: {1}", restartComponent.ServiceController.DisplayName, ex);
+                // A service stopped for a save that failed is started again.
+                if (startPending)
+                    ServiceManager.StartService(restartComponent.ServiceController);
                 Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     restartComponent.StatusText = "Error";
@@ -789,7 +802,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         {
             //Build path to create new proxy logs
             List<string> driverFolders = new List<string>();
-            TableCheckBoxItem proxiesIniFileViewModel = new TableCheckBoxItem { Text = ResourceList.ProxiesIniFileName, IsChecked = false, Metadata = new LogLevelItemMetadata { IsIniFile = true } };
+            TableCheckBoxItem proxiesIniFileViewModel = new TableCheckBoxItem { Text = ResourceList.ProxiesIniFileName, IsChecked = false, Metadata = new LogLevelItemMetadata { IsIniFile = true, IniType = IniFileType.ProxyIni } };
 
             // This needs a devices ini row to work from. When none exists the placeholder is not
             // added, and FirstOrDefault would return null if only proxy rows existed.
@@ -886,8 +899,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                     {
                         if (logItem.IsCheckedValueForUpdate)
                         {
-                            if (logItem.IniFileLines == null)
-                                logItem.IniFileLines = new List<string>();
+                            logItem.IniFileLines = new List<string>();
 
                             // A missing file gets the whole block as one list entry with embedded
                             // CRLF breaks. That is also the string the Contains checks look for.
@@ -899,6 +911,9 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                     }
                     else
                     {
+                        // Each copy of a merged row is edited from its own lines.
+                        logItem.IniFileLines = File.ReadAllLines(logFileInfo.FullName).ToList();
+                        logItem.IndexOfLogging = logItem.IniFileLines.IndexOf(logItem.IniType == IniFileType.DeviceIni ? "[Logging]" : "[ProxySrvLogging]");
                         if (!logItem.IsCheckedOriginalValue && logItem.IsCheckedValueForUpdate)
                         {
                             if (logItem.IniType == IniFileType.DeviceIni)
@@ -918,9 +933,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                             {
                                 if (logItem.IniFileLines.Contains("[Logging]"))
                                 {
-                                    // The removal relies on IndexOfLogging still pointing at the
-                                    // header. The lines must not have changed since they were last
-                                    // read or refreshed.
+                                    // IndexOfLogging points at the header in the lines just read.
                                     logItem.IniFileLines.RemoveRange(logItem.IndexOfLogging, 2);
                                 }
                             }

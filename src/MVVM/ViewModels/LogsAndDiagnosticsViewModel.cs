@@ -1138,8 +1138,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             }
 
             // DiagnosticsPath is scanned last. If that directory does not exist,
-            // CollectDataFromPath sets IsDiagnosticsDataAvailable to false, whatever the earlier
-            // folders found.
+            // CollectDataFromPath keeps what the earlier folders found.
             CollectDataFromPath(IOResources.DiagnosticsPath, false);
         }
 
@@ -1210,7 +1209,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             }
             else
             {
-                IsDiagnosticsDataAvailable = false;
+                IsDiagnosticsDataAvailable = ReportItems.Count > 0 || LogItems.Count > 0;
             }
         }
 
@@ -1228,6 +1227,8 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             _tokenSource = new CancellationTokenSource();
             _sitesInfoThread = new SystemConfigurationThreading(_tokenSource.Token);
             _sitesInfoThread.OnSiteInformationAvailable += _sitesInfoThread_OnSiteInformationAvailable;
+            // An earlier run's handler, left when it was not canceled, is replaced.
+            UIConsoleManagerService.Instance.GetProgressController().Canceled -= InfoCollection_Canceled;
             UIConsoleManagerService.Instance.GetProgressController().Canceled += InfoCollection_Canceled;
 
             _backgroundWorker.DoWork += BackgroundWorkerDoWork;

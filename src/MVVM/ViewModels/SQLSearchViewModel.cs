@@ -271,7 +271,13 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         {
             IsSearchButtonEnabled = true;
             SearchResults.Clear();
-            if (e.Result is SearchExecutionResult)
+            // e.Result cannot be read when the worker threw an exception.
+            if (e.Error != null)
+            {
+                MainVM.ShowMessageBox(MessageBoxType.Error, "Sql Search Error", e.Error.Message, "OK");
+                PageContentState = PageContent.Initial;
+            }
+            else if (e.Result is SearchExecutionResult)
             {
                 SearchExecutionResult result = e.Result as SearchExecutionResult;
 
@@ -282,9 +288,9 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 if (result.ResultTypeIDP == SearchExecutionResultType.Success)
                     AddResults(result.DataIDP);
 
-                // The reconnect prompt appears only when all three searches fail to connect.
-                // Without a management server, IDP reports NotFound, so this branch cannot fire.
-                if (result.ResultType == SearchExecutionResultType.SqlConnectionError && result.ResultTypeLS == SearchExecutionResultType.SqlConnectionError && result.ResultTypeIDP == SearchExecutionResultType.SqlConnectionError)
+                // The reconnect prompt appears only when every search that ran fails to connect.
+                // Without a management server, IDP is not searched and reports NotFound.
+                if (result.ResultType == SearchExecutionResultType.SqlConnectionError && result.ResultTypeLS == SearchExecutionResultType.SqlConnectionError && (result.ResultTypeIDP == SearchExecutionResultType.SqlConnectionError || result.ResultTypeIDP == SearchExecutionResultType.NotFound))
                 {
                     //Database offline
                     MessageBoxReconnect();
@@ -362,7 +368,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             public SqlDataCollection DataLS;
             public string ErrorMessageLS;
 
-            public SearchExecutionResultType ResultTypeIDP;
+            public SearchExecutionResultType ResultTypeIDP = SearchExecutionResultType.NotFound;
             public SqlDataCollection DataIDP;
             public string ErrorMessageIDP;
         }
@@ -387,9 +393,9 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         private void WorkerSqlConnect_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             MainVM.IsPageLoadingVisible = false;
-            // e.Result is null when the worker threw an exception. That is treated as a failed
-            // connection.
-            if (e.Result != null && (bool)e.Result)
+            // e.Result cannot be read when the worker threw an exception (e.Error is set). That is
+            // treated as a failed connection.
+            if (e.Error == null && (bool)e.Result)
                 PageContentState = PageContent.Initial;
             else
                 MessageBoxReconnect();

@@ -355,11 +355,11 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         private void OnChartSeriesClickSelectTests(object param)
         {
             var mouseArgs = param as MouseButtonEventArgs;
-            // A hard cast: a click whose original source is not a Path throws here. With a null
-            // path, FindAncestor is given null and its result is dereferenced.
-            var path = (Path)mouseArgs?.OriginalSource;
+            // A click whose original source is not a Path, such as the title, legend or background,
+            // matches no chart and changes no filter.
+            var path = mouseArgs?.OriginalSource as Path;
             var chart = path?.DataContext as ChartResult;
-            switch (VisualHelper.FindAncestor<System.Windows.Controls.DataVisualization.Charting.Chart>(path).Name)
+            switch (path?.FindAncestor<System.Windows.Controls.DataVisualization.Charting.Chart>()?.Name)
             {
                 case "PrerequisiteTestsChart":
                     // The chart slice Name is used as the filter key, so ChartResult names must
@@ -562,7 +562,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             finally
             {
                 // Disposed after each run; DoWork creates a new source on the next run.
-                _tokenSource.Dispose();
+                _tokenSource?.Dispose();
                 MainVM.IsPageLoadingVisible = false;
             }
             // Set after every run, including a canceled or failed one, so leaving the page prompts
@@ -601,6 +601,8 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 _tokenSource = new CancellationTokenSource();
                 _sitesInfoThread = new SystemConfigurationThreading(_tokenSource.Token);
 
+                // An earlier run's handler, left when it was not canceled, is replaced.
+                UIConsoleManagerService.Instance.GetProgressController().Canceled -= InfoCollection_Canceled;
                 UIConsoleManagerService.Instance.GetProgressController().Canceled += InfoCollection_Canceled;
 
                 _sitesInfoThread.RunPrerequisitesCheck(SelectedProductVersion);
