@@ -31,6 +31,15 @@ namespace VideoOS.Platform
             return registration;
         }
 
+        /// <summary>
+        /// Removes the registration that RegisterReceiver returned; its receiver gets no more messages.
+        /// </summary>
+        public void UnRegisterReceiver(object registration)
+        {
+            if (registration is KeyValuePair<MessageIdFilter, MessageReceiver> receiver)
+                _receivers.Remove(receiver);
+        }
+
         public void SendMessage(Message message)
         {
             foreach (var registration in _receivers.ToArray())

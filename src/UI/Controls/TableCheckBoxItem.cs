@@ -59,15 +59,15 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// Sets the check state - but does not cascade to parent.
         /// </summary>
         protected bool IsCheckedUpdate {
-            // Writes the state from a parent's push without calling back to that parent;
-            // grandchildren still get the full IsChecked setter.
+            // Writes the state from a parent's push without calling back to that parent; the
+            // whole subtree below gets the same state the same way.
             set
             {
                 _IsChecked = value;
                 NotifyPropertyChanged("IsChecked");
                 foreach (TableCheckBoxItem child in _Children)
                 {
-                    child.IsChecked = _IsChecked;
+                    child.IsCheckedUpdate = _IsChecked;
                 }
             }
         }
@@ -148,11 +148,12 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             }
 
             // Notifies only on a real change, which avoids needless refreshes while a subtree is
-            // being set.
+            // being set; a change is passed on so every ancestor recomputes too.
             if (_IsChecked != check)
             {
                 _IsChecked = check;
                 NotifyPropertyChanged("IsChecked");
+                if (Parent != null) Parent.OnChildrenUpdated();
             }
         }
 

@@ -39,8 +39,8 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// </summary>
         private string _originalTextValue;
         /// <summary>
-        /// This is set once a ContentMaxLength change trims the text. After that, Text changes stop
-        /// replacing _originalTextValue, and nothing here resets it.
+        /// This is set only while this control writes the trimmed text, so that the re-entered
+        /// OnChangeText keeps _originalTextValue; any other Text change replaces it.
         /// </summary>
         private bool _maxLengthChanged;
 
@@ -76,7 +76,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
 
                 if (textBlock.ContentMaxLength > 0 && textBlock._originalTextValue != null && textBlock._originalTextValue.Length > textBlock.ContentMaxLength)
                 {
+                    textBlock._maxLengthChanged = true;
                     textBlock.SetValue(TextProperty, textBlock._originalTextValue.Substring(0, textBlock.ContentMaxLength));
+                    textBlock._maxLengthChanged = false;
                     textBlock.ShowContentMaxLengthMessage(textBlock._originalTextValue.Length);
                 }
                 else
@@ -173,6 +175,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
                     // stored full text.
                     textBlock._maxLengthChanged = true;
                     textBlock.SetValue(TextProperty, textBlock._originalTextValue.Substring(0, newValue));
+                    textBlock._maxLengthChanged = false;
                     textBlock.ShowContentMaxLengthMessage(textBlock._originalTextValue.Length);
                 }
                 else

@@ -10,10 +10,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
     public partial class VideoOSDateTimePeriodPicker
     {
         /// <summary>
-        /// Static, so all period pickers share one last-known position; one picker's layout pass
-        /// can close another's popup.
+        /// This picker's last-known screen position; each picker compares against its own.
         /// </summary>
-        private static Point _oldLocation = new();
+        private Point _oldLocation = new();
 
         #region Dependency properties
 

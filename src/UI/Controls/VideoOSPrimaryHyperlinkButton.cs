@@ -42,8 +42,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
            // This does not call the base method, so the click is not passed on to Button handling.
-           // Process.Start opens the URI with the shell, and a null or empty value throws.
-           System.Diagnostics.Process.Start(NavigateUri);
+           // Process.Start opens the URI with the shell; with no URI set there is nothing to open.
+           if (!string.IsNullOrEmpty(NavigateUri))
+               System.Diagnostics.Process.Start(NavigateUri);
         }
     }
 }

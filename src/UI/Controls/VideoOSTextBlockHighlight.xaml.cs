@@ -10,8 +10,8 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         #region public dependency properties
 
         /// <summary>
-        /// Setting Text rebuilds the highlighted content only when the new value is non-null and
-        /// differs from the old one; clearing Text to null leaves the previous content in place.
+        /// Setting Text rebuilds the highlighted content whenever the new value differs from the
+        /// old one; an empty or null Text clears the content.
         /// </summary>
         public static readonly DependencyProperty TextProperty =
             DependencyProperty.Register("Text", typeof(string),typeof(VideoOSTextBlockHighlight),
@@ -42,11 +42,11 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
 
         /// <summary>
         /// With no brush set, UpdateContent returns before touching the text block, so nothing at
-        /// all is shown until a background is supplied.
+        /// all is shown until a background is supplied; supplying one rebuilds the content.
         /// </summary>
         public static readonly DependencyProperty HighLightTextBackgroundProperty =
             DependencyProperty.Register("HighLightTextBackground", typeof(Brush), typeof(VideoOSTextBlockHighlight),
-                new PropertyMetadata(null));
+                new PropertyMetadata(null, OnChangeText));
         #endregion
 
         public VideoOSTextBlockHighlight()
@@ -134,7 +134,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
 
         private void OnChangeText(DependencyPropertyChangedEventArgs e)
         {
-            if (e.NewValue != null && !e.NewValue.Equals(e.OldValue))
+            if (!Equals(e.NewValue, e.OldValue))
             {
                 UpdateContent(HighLightText);
             }
@@ -148,14 +148,14 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         public void UpdateContent(string highLightText)
         {
             var text = Text;
-            // Empty Text or a missing brush returns early and leaves whatever the text block
-            // showed before.
-            if (string.IsNullOrEmpty(text) || HighLightTextBackground == null)
+            // A missing brush returns early and leaves whatever the text block showed before.
+            if (HighLightTextBackground == null)
                 return;
 
-            // An empty search string shows the text unhighlighted instead of entering the loop,
-            // where IndexOf of an empty string would match at every index without advancing.
-            if (string.IsNullOrEmpty(highLightText))
+            // An empty Text is shown as it is, clearing the text block. An empty search string
+            // shows the text unhighlighted instead of entering the loop, where IndexOf of an
+            // empty string would match at every index without advancing.
+            if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(highLightText))
             {
                 MainTextBlock.Text = text;
                 return;

@@ -132,9 +132,10 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// </summary>
         private void TextBoxHours_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
-            // Validates the text as it would read after insertion. Example: "1" with "5" typed
-            // after it becomes "15", refused in 12-hour mode because 15 > 12.
-            var value = TextBoxHours.Text.Insert(TextBoxHours.SelectionStart, e.Text);
+            // Validates the text as it would read once the typed text replaces the selection.
+            // Example: "1" with "5" typed after it becomes "15", refused in 12-hour mode because
+            // 15 > 12.
+            var value = TextBoxHours.Text.Remove(TextBoxHours.SelectionStart, TextBoxHours.SelectionLength).Insert(TextBoxHours.SelectionStart, e.Text);
 
             if (Int32.TryParse(value, out var hour))
                 e.Handled = Regex.IsMatch(e.Text, "[^0-9]+") || value.Length > 2 || (hour > 23 && _is24Hour) || (hour > 12 && !_is24Hour);
@@ -166,8 +167,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         private void TextBoxMinutesSeconds_PreviewTextInput(object sender, TextCompositionEventArgs e)
         {
             var textbox = sender as TextBox;
-            // Same rule for minutes and seconds: at most two digits and at most 59.
-            var value = textbox.Text.Insert(textbox.SelectionStart, e.Text);
+            // Same rule for minutes and seconds: at most two digits and at most 59, counted once
+            // the typed text replaces the selection.
+            var value = textbox.Text.Remove(textbox.SelectionStart, textbox.SelectionLength).Insert(textbox.SelectionStart, e.Text);
 
             if (Int32.TryParse(value, out var min))
                 e.Handled = Regex.IsMatch(e.Text, "[^0-9]+") || value.Length > 2 || min > 59;
@@ -203,9 +205,11 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
                 var pm = Time.ToString("tt",new CultureInfo("en-US")).ToLower() == "pm";
 
                 // In 12-hour mode the typed hour is read within the current half of the day:
-                // typing 3 while the time is PM gives 15.
+                // typing 3 while the time is PM gives 15, and 12 while it is AM gives 0.
                 if (!_is24Hour && pm && hour < 12)
                     hour += 12;
+                else if (!_is24Hour && !pm && hour == 12)
+                    hour = 0;
 
                 var time = Time;
                 SetValue(TimeProperty, new DateTime(time.Year, time.Month, time.Day, hour, time.Minute, time.Second));

@@ -33,14 +33,26 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             DependencyProperty.Register("DarkThemeImageSource", typeof(ImageSource), typeof(VideoOSIconButton));
 
         /// <summary>
+        /// The theme-change registration, held while the control is loaded; null while it is not.
+        /// </summary>
+        private object _themeChangedReceiver;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="VideoOSIconButton"/> class.
         /// </summary>
         public VideoOSIconButton()
         {
             InitializeComponent();
-            // A theme-change receiver is registered for each instance. The handler does nothing
-            // yet, so theme images are not switched here.
-            EnvironmentManager.Instance.RegisterReceiver(ChangeThemeHandler, new MessageIdFilter(MessageId.SmartClient.ThemeChangedIndication));
+            // A theme-change receiver is registered for each instance while it is loaded, and
+            // released when it is unloaded so the manager does not keep the control alive. The
+            // handler does nothing yet, so theme images are not switched here.
+            Loaded += (sender, e) => _themeChangedReceiver ??=
+                EnvironmentManager.Instance.RegisterReceiver(ChangeThemeHandler, new MessageIdFilter(MessageId.SmartClient.ThemeChangedIndication));
+            Unloaded += (sender, e) =>
+            {
+                EnvironmentManager.Instance.UnRegisterReceiver(_themeChangedReceiver);
+                _themeChangedReceiver = null;
+            };
         }
 
         /// <summary>

@@ -93,6 +93,11 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
                 // stored value unchanged.
                 if (formatParameter.ToLower() == "date")
                     formatParameter = "date";
+                // Convert shows "HH" and "hh" alike in the culture's clock, so in a 12-hour culture
+                // the value is read within the stored time's half of the day: 12 AM is 0, and a PM
+                // hour adds 12.
+                if (formatParameter.ToLower() == "hh" && !new DateTime(1, 1, 1, 23, 0, 0).ToString("t").Contains("23"))
+                    value = System.Convert.ToInt32(value) % 12 + (originalDateTime.Hour >= 12 ? 12 : 0);
                 switch (formatParameter)
                 {
                     case "date":
@@ -104,8 +109,8 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
                     case "HH":
                         return new DateTime(originalDateTime.Year, originalDateTime.Month, originalDateTime.Day, System.Convert.ToInt32(value), originalDateTime.Minute, 
                             originalDateTime.Second);
-                    // The value is used as is, with no AM/PM shift. An hour of 3 always means
-                    // 03:00, and values outside 0 to 23 throw and are caught.
+                    // The value is a 24-hour hour by now; values outside 0 to 23 throw and are
+                    // caught.
                     case "hh":
 
                         return new DateTime(originalDateTime.Year, originalDateTime.Month, originalDateTime.Day, System.Convert.ToInt32(value), originalDateTime.Minute, 

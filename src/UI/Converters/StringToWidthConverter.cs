@@ -18,7 +18,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
         /// mode switch together.
         /// </summary>
         private int MAX_TEXT_WIDTH = 316;
-        private int WINDOW_WIDTH = 600;
+        private double WINDOW_WIDTH = 600;
         #region IValueConverter Members
 
         /// <summary>
@@ -41,8 +41,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
             {
                 // The text is measured with GDI in a 14-point font. A name that cannot be found
                 // falls back to another font, so the measure is approximate. The Font object is
-                // not disposed.
-                if (TextRenderer.MeasureText((string)value, new System.Drawing.Font("SegoeUI", 14f)).Width >= MAX_TEXT_WIDTH)
+                // disposed once measured.
+                using var font = new System.Drawing.Font("SegoeUI", 14f);
+                if (TextRenderer.MeasureText((string)value, font).Width >= MAX_TEXT_WIDTH)
                 {
                     // UnsetValue makes the binding use its fallback or default width, which lets
                     // the window grow to fit wide text.

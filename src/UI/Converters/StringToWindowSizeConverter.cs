@@ -35,8 +35,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
             if (value != null && !string.IsNullOrEmpty((string)value))
             {
                 // Text that measures 316 px or more lets the window size to its content in both
-                // directions.
-                if (TextRenderer.MeasureText((string)value, new System.Drawing.Font("SegoeUI", 14f)).Width >= MAX_TEXT_WIDTH)
+                // directions. The font is disposed once measured.
+                using var font = new System.Drawing.Font("SegoeUI", 14f);
+                if (TextRenderer.MeasureText((string)value, font).Width >= MAX_TEXT_WIDTH)
                 {
                     return SizeToContent.WidthAndHeight;
                 }
