@@ -601,8 +601,8 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 _tokenSource = new CancellationTokenSource();
                 _sitesInfoThread = new SystemConfigurationThreading(_tokenSource.Token);
 
-                // An earlier run's handler, left when it was not canceled, is replaced.
-                UIConsoleManagerService.Instance.GetProgressController().Canceled -= InfoCollection_Canceled;
+                // A new run: earlier runs' cancel handlers, left when they were not canceled, are dropped.
+                UIConsoleManagerService.Instance.GetProgressController().Reset();
                 UIConsoleManagerService.Instance.GetProgressController().Canceled += InfoCollection_Canceled;
 
                 _sitesInfoThread.RunPrerequisitesCheck(SelectedProductVersion);
