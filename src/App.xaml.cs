@@ -92,7 +92,7 @@ namespace VideoOS.Diagnostics.Tool
                 // the first colon and later colons, such as a drive letter, stay in the value. For
                 // example, "/INCLUDELIST:C:\list.txt" gives name "INCLUDELIST" and value
                 // "C:\list.txt".
-                var match = new Regex("/(?<name>.+?):(?<val>.+)");
+                var switchPattern = new Regex("/(?<name>.+?):(?<val>.+)");
                 var argPairs = new Dictionary<string, string>();
 
                 // A single argument is treated as a saved configuration path and never as a
@@ -100,8 +100,8 @@ namespace VideoOS.Diagnostics.Tool
                 if (System.Environment.GetCommandLineArgs().Count() == 2)
                 {
                     // Check if file can be opened
-                    Regex r = new Regex(@"^([a-z]|[A-Z]):\\.*\.mclog$");
-                    Match argumentMatch = r.Match(System.Environment.GetCommandLineArgs()[1]);
+                    Regex reportPathPattern = new Regex(@"^([a-z]|[A-Z]):\\.*\.mclog$");
+                    Match argumentMatch = reportPathPattern.Match(System.Environment.GetCommandLineArgs()[1]);
 
                     if (argumentMatch.Success)
                     {
@@ -123,7 +123,7 @@ namespace VideoOS.Diagnostics.Tool
                 {
                     string arg = System.Environment.GetCommandLineArgs()[i];
 
-                    Match m = match.Match(arg);
+                    Match m = switchPattern.Match(arg);
                     // A switch name given twice is an invalid argument, as any other bad format.
                     if (m.Success && !argPairs.ContainsKey(m.Groups[1].Value))
                     {
@@ -193,19 +193,19 @@ namespace VideoOS.Diagnostics.Tool
                     }
                 };
 
-                mainPage = new MainWindow();
+                mainWindow = new MainWindow();
 
                 //Handle OEM colors
-                SetOEMAttributes(mainPage);
+                SetOEMAttributes(mainWindow);
 
                 // Run blocks until the window closes, so the mutex is released only after that.
-                app.Run(mainPage);
+                app.Run(mainWindow);
                 mutex.ReleaseMutex();
             }
             else
             {
                 NativeMethods.PostMessage(
-                (IntPtr)NativeMethods.HWND_BROADCAST,
+                NativeMethods.HWND_BROADCAST,
                 NativeMethods.WM_BRINGDIAGNOSTICSTOOLTOFRONT,
                 IntPtr.Zero,
                 IntPtr.Zero);
@@ -231,11 +231,9 @@ namespace VideoOS.Diagnostics.Tool
 
             VideoOS.Platform.SDK.UI.Environment.Initialize();
 
-            HSLColor primaryColor = null;
-
             // The resource is parsed as "hue, saturation, lightness" in degrees and percent. A
             // string that cannot be parsed leaves every component at 1.0.
-            primaryColor = new HSLColor((string)OemManager.Instance.ResourceItems["Primary_Color"]);
+            HSLColor primaryColor = new HSLColor((string)OemManager.Instance.ResourceItems["Primary_Color"]);
 
             if (primaryColor != null)
             {
@@ -297,6 +295,6 @@ namespace VideoOS.Diagnostics.Tool
         /// </summary>
         static readonly System.Threading.Mutex mutex = new System.Threading.Mutex(true, "VideoOS Diagnostics Tool");
 
-        static MainWindow mainPage = null;
+        static MainWindow mainWindow = null;
     }
 }

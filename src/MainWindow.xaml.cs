@@ -30,7 +30,7 @@ namespace VideoOS.Diagnostics.Tool
         /// </summary>
         HwndSource _hwndSource;
 
-        private MainViewModel _mainModel;
+        private MainViewModel _mainViewModel;
         /// <summary>
         /// The view model is created on first access and then reused, so the DataContext and
         /// WndProc share one instance.
@@ -39,11 +39,11 @@ namespace VideoOS.Diagnostics.Tool
         {
             get
             {
-                if (_mainModel == null)
+                if (_mainViewModel == null)
                 {
-                    _mainModel = new MainViewModel(this);
+                    _mainViewModel = new MainViewModel(this);
                 }
-                return _mainModel;
+                return _mainViewModel;
             }
         }
 
