@@ -168,10 +168,10 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             {
                 return _proxyFilterChangedCommand ?? (_proxyFilterChangedCommand = new RelayCommand<object>((param) =>
                 {
-                    var e = (VideoOSDropDownMedium)((RoutedEventArgs)param).Source;
+                    var dropDown = (VideoOSDropDownMedium)((RoutedEventArgs)param).Source;
                     // A cleared drop-down can report null SelectedItems; an empty collection is
                     // used so Any() below yields false and the proxy filter is turned off.
-                    SelectedProxyTypes = new ObservableCollection<VideoOSDropDownItem>(e.SelectedItems?.Cast<VideoOSDropDownItem>() ?? Array.Empty<VideoOSDropDownItem>());
+                    SelectedProxyTypes = new ObservableCollection<VideoOSDropDownItem>(dropDown.SelectedItems?.Cast<VideoOSDropDownItem>() ?? Array.Empty<VideoOSDropDownItem>());
 
                     IsAnySelectedProxy = SelectedProxyTypes.Any();
 
@@ -190,14 +190,14 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 {
                     // The control's selection is rebuilt from SelectedProxyTypes when it opens, so
                     // pills closed outside the drop-down are unchecked in it.
-                    var dqoConcreteObjectSelectorViewModel = (VideoOSDropDownMedium)((RoutedEventArgs)param).Source;
+                    var proxyDropDown = (VideoOSDropDownMedium)((RoutedEventArgs)param).Source;
 
-                    if (dqoConcreteObjectSelectorViewModel.SelectedItems != null)
+                    if (proxyDropDown.SelectedItems != null)
                     {
-                        dqoConcreteObjectSelectorViewModel.SelectedItems.Clear();
+                        proxyDropDown.SelectedItems.Clear();
                         foreach (VideoOSDropDownItem type in SelectedProxyTypes)
                         {
-                            dqoConcreteObjectSelectorViewModel.SelectedItems.Add(type);
+                            proxyDropDown.SelectedItems.Add(type);
                         }
                     }
                 }));
@@ -389,19 +389,19 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             }
         }
 
-        private double _proxyPillsScrollViewerMaxHeight;
+        private double _proxyPillsScrollViewerHeight;
         public double ProxyPillsScrollViewerHeight
         {
             get
             {
-                return _proxyPillsScrollViewerMaxHeight;
+                return _proxyPillsScrollViewerHeight;
             }
 
             set
             {
-                if (_proxyPillsScrollViewerMaxHeight != value)
+                if (_proxyPillsScrollViewerHeight != value)
                 {
-                    _proxyPillsScrollViewerMaxHeight = value;
+                    _proxyPillsScrollViewerHeight = value;
                     NotifyPropertyChanged("ProxyPillsScrollViewerHeight");
                 }
             }
@@ -788,7 +788,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
 
         private void StopLiveMode()
         {
-            DebugOutputCollector.OnOutputDebugString -= OnDebugOutputStringRecieved;
+            DebugOutputCollector.OnOutputDebugString -= OnDebugOutputStringReceived;
             DebugOutputCollector.Stop();
 
             IsInLiveMode = false;
@@ -831,7 +831,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 // The collector is started before the handler is attached, so any output written
                 // in between is not recorded.
                 DebugOutputCollector.Start();
-                DebugOutputCollector.OnOutputDebugString += OnDebugOutputStringRecieved;
+                DebugOutputCollector.OnOutputDebugString += OnDebugOutputStringReceived;
                 System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                 {
                     IsInLiveMode = true;
@@ -943,7 +943,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             return proxyIdToDriverNameRelations;
         }
 
-        private void OnDebugOutputStringRecieved(int pid, string text)
+        private void OnDebugOutputStringReceived(int pid, string text)
         {
             // Invoke, not BeginInvoke, blocks the collector's thread until the row is added, so
             // events keep their arrival order.
