@@ -863,7 +863,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
 
                 foreach (Process process in processList)
                 {
-                    string proxySrvDriverName = string.Empty;
+                    string proxySrvDriverId = string.Empty;
                     if (process.ProcessName.ToLowerInvariant().Contains("proxysrv"))
                     {
                        string commandLineArguments = GetProcessCommandLineArguments(process.Id);
@@ -875,14 +875,14 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                             // The driver ID is taken from the command line between 7 characters
                             // past the last ".exe" and the first '_'. Unexpected layouts make
                             // Substring throw, and the empty catch below skips that process.
-                            proxySrvDriverName = commandLineArguments.Substring(commandLineArguments.LastIndexOf(".exe") + 7, commandLineArguments.IndexOf('_') - commandLineArguments.LastIndexOf(".exe") - 7);
-                            var splitProxySrvDriverName = proxySrvDriverName.Split('-');
+                            proxySrvDriverId = commandLineArguments.Substring(commandLineArguments.LastIndexOf(".exe") + 7, commandLineArguments.IndexOf('_') - commandLineArguments.LastIndexOf(".exe") - 7);
+                            var splitProxySrvDriverId = proxySrvDriverId.Split('-');
                             // A "id-suffix" form is shown as "driver name - suffix". An ID missing
                             // from the CSV is shown as the ID itself.
-                            string driverName = driverNameIdRelations.TryGetValue(splitProxySrvDriverName[0], out string listedName) ? listedName : splitProxySrvDriverName[0];
-                            if (splitProxySrvDriverName.Length > 1)
+                            string driverName = driverNameIdRelations.TryGetValue(splitProxySrvDriverId[0], out string listedName) ? listedName : splitProxySrvDriverId[0];
+                            if (splitProxySrvDriverId.Length > 1)
                             {
-                                availableProcesses.Add(process.Id, driverName + " - " + splitProxySrvDriverName[1]);
+                                availableProcesses.Add(process.Id, driverName + " - " + splitProxySrvDriverId[1]);
                             }
                             else
                             {
