@@ -96,16 +96,16 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             VideoOsVersionItems.Clear();
             if (ProductDetails.InstallProperties.Count > 0)
             {
-                // Despite the name, this is the lowest installed version (Min), so versions newer
+                // This is the lowest installed version (Min), so versions newer
                 // than the oldest installed product are offered.
-                Version maximumVer = ProductDetails.InstallProperties.Min(ver => Version.Parse(ver.Version.ToString()));
-                maximumVer = new Version(maximumVer.Major, maximumVer.Minor);
+                Version oldestInstalledVersion = ProductDetails.InstallProperties.Min(ver => Version.Parse(ver.Version.ToString()));
+                oldestInstalledVersion = new Version(oldestInstalledVersion.Major, oldestInstalledVersion.Minor);
                 // A single-digit minor is scaled into the same two-digit form used for the enum
                 // names below: installed 23.2 becomes 23.21, which compares above 23.1x but below
                 // 23.3x.
-                if (maximumVer.Minor < 10)
+                if (oldestInstalledVersion.Minor < 10)
                 {
-                    maximumVer = new Version(maximumVer.Major, (maximumVer.Minor * 10) + 1);
+                    oldestInstalledVersion = new Version(oldestInstalledVersion.Major, (oldestInstalledVersion.Minor * 10) + 1);
                 }
 
                 // looping through all the values in the enum VideoOSVersion, adding the versions newer than the installed one
@@ -115,11 +115,11 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                     // 'R' give the major, the one digit after 'R' followed by "1" gives the minor,
                     // so a name containing "23R2" maps to 23.21. Throws if a name has no 'R' with
                     // two digits before it or a non-digit after it.
-                    Version temp = new Version(int.Parse(ver.ToString().Substring(ver.ToString().IndexOf('R') - 2, 2)), int.Parse(ver.ToString().Substring(ver.ToString().IndexOf('R') + 1, 1) + "1"));
+                    Version enumVersion = new Version(int.Parse(ver.ToString().Substring(ver.ToString().IndexOf('R') - 2, 2)), int.Parse(ver.ToString().Substring(ver.ToString().IndexOf('R') + 1, 1) + "1"));
 
                     // Strictly greater, so the version matching the oldest installed product is
                     // not offered.
-                    if (temp.CompareTo(maximumVer) > 0)
+                    if (enumVersion.CompareTo(oldestInstalledVersion) > 0)
                         VideoOsVersionItems.Add(ver);
                 }
             }
@@ -339,7 +339,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         public RelayCommand<object> ChartPreviewMouseDownCommand => _chartPreviewMouseDownCommand ?? (_chartPreviewMouseDownCommand = new RelayCommand<object>(OnChartSeriesClickSelectTests));
         public RelayCommand<object> SaveCommand => _saveReportCommand ?? (_saveReportCommand = new RelayCommand<object>(param => SaveResults()));
         public RelayCommand<object> UpgradePrerequisitesCommand => _upgradePrerequisitesCommand ?? (_upgradePrerequisitesCommand = new RelayCommand<object>(param => StartPrerequisitesCheck()));
-        public RelayCommand<object> CloseInfoBarCommand => _closeInfoBarCommand ?? (_closeInfoBarCommand = new RelayCommand<object>(param => SaveInfoBarClose()));
+        public RelayCommand<object> CloseInfoBarCommand => _closeInfoBarCommand ?? (_closeInfoBarCommand = new RelayCommand<object>(param => CloseInfoBar()));
 
         private RelayCommand<object> _navigateBackCommand;
         private RelayCommand<object> _chartPreviewMouseDownCommand;
@@ -347,7 +347,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         private RelayCommand<object> _upgradePrerequisitesCommand;
         private RelayCommand<object> _closeInfoBarCommand;
 
-        private void SaveInfoBarClose()
+        private void CloseInfoBar()
         {
             ProductMessageBarVisible = false;
         }
@@ -358,19 +358,19 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             // A click whose original source is not a Path, such as the title, legend or background,
             // matches no chart and changes no filter.
             var path = mouseArgs?.OriginalSource as Path;
-            var chart = path?.DataContext as ChartResult;
+            var chartResult = path?.DataContext as ChartResult;
             switch (path?.FindAncestor<System.Windows.Controls.DataVisualization.Charting.Chart>()?.Name)
             {
                 case "PrerequisiteTestsChart":
                     // The chart slice Name is used as the filter key, so ChartResult names must
                     // match the switch cases in SelectedPrerequisiteResults ("Passed", "Failed",
                     // "Warning", "Failed to execute").
-                    SelectedPrerequisiteResults = new VideoOSDropDownItem() { Data = chart?.Name };
+                    SelectedPrerequisiteResults = new VideoOSDropDownItem() { Data = chartResult?.Name };
                     break;
                 case "PortTestsChart":
                     // For ports only "Passed" selects available ports in Filter; any other name
                     // selects unavailable ones.
-                    SelectedPortStatus = new VideoOSDropDownItem() { Data = chart?.Name };
+                    SelectedPortStatus = new VideoOSDropDownItem() { Data = chartResult?.Name };
                     break;
             }
 
