@@ -914,7 +914,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             if (IsSavedReport == false)
             {
                 MainVM.IsDialogOverlayShown = true;
-                UI.Controls.VideoOSMessageBoxLarge storeCandidateMessageBox = new UI.Controls.VideoOSMessageBoxLarge(
+                UI.Controls.VideoOSMessageBoxLarge saveReportMessageBox = new UI.Controls.VideoOSMessageBoxLarge(
                     new UI.Controls.MessageEventArgs(
                         "Save diagnostics report", 
                         "There are unsaved diagnostics results. Would you like to save them?", 
@@ -930,7 +930,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                         }
                     ));
 
-                storeCandidateMessageBox.ShowDialog();
+                saveReportMessageBox.ShowDialog();
                 MainVM.IsDialogOverlayShown = false;
             }
             else
@@ -1922,11 +1922,11 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 // Prerequisite tests are excluded here; they are shown by the prerequisites view.
                 // A null CurrentSystemData or TestCollection throws, the exception is logged, and
                 // the lists stay cleared.
-                var products = CurrentSystemData.TestCollection.Where(t => t.TestType != Enums.TestType.PrerequisiteTest).ToList();
+                var tests = CurrentSystemData.TestCollection.Where(t => t.TestType != Enums.TestType.PrerequisiteTest).ToList();
 
                 // The setter adds the prefix. For example, 12 tests shows "All tests: 12".
-                AllTestsCountText = products.Count.ToString();
-                foreach (var item in products)
+                AllTestsCountText = tests.Count.ToString();
+                foreach (var item in tests)
                 {
                     TestItems.Add(new TestItem
                     {
@@ -1940,28 +1940,28 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 ChartResults.Add(new ChartResult
                 {
                     Name = Enums.TestStatus.Passed.ToString(),
-                    ResultName = string.Format("{0}: {1}", Enums.TestStatus.Passed, products.Count(t => t.Result == Enums.TestStatus.Passed)),
-                    Count = products.Count(t => t.Result == Enums.TestStatus.Passed)
+                    ResultName = string.Format("{0}: {1}", Enums.TestStatus.Passed, tests.Count(t => t.Result == Enums.TestStatus.Passed)),
+                    Count = tests.Count(t => t.Result == Enums.TestStatus.Passed)
                 });
                 ChartResults.Add(new ChartResult
                 {
                     Name = Enums.TestStatus.Warning.ToString(),
-                    ResultName = string.Format("{0}: {1}", Enums.TestStatus.Warning, products.Count(t => t.Result == Enums.TestStatus.Warning)),
-                    Count = products.Count(t => t.Result == Enums.TestStatus.Warning)
+                    ResultName = string.Format("{0}: {1}", Enums.TestStatus.Warning, tests.Count(t => t.Result == Enums.TestStatus.Warning)),
+                    Count = tests.Count(t => t.Result == Enums.TestStatus.Warning)
                 });
                 ChartResults.Add(new ChartResult
                 {
                     Name = Enums.TestStatus.Failed.ToString(),
-                    ResultName = string.Format("{0}: {1}", Enums.TestStatus.Failed, products.Count(t => t.Result == Enums.TestStatus.Failed)),
-                    Count = products.Count(t => t.Result == Enums.TestStatus.Failed)
+                    ResultName = string.Format("{0}: {1}", Enums.TestStatus.Failed, tests.Count(t => t.Result == Enums.TestStatus.Failed)),
+                    Count = tests.Count(t => t.Result == Enums.TestStatus.Failed)
                 });
                 // The name here is a literal rather than FailedToRun.ToString(), so it matches the
                 // "Failed to execute" drop-down entry and filter case.
                 ChartResults.Add(new ChartResult
                 {
                     Name = "Failed to execute",
-                    ResultName = "Failed to execute: " + products.Count(t => t.Result == Enums.TestStatus.FailedToRun),
-                    Count = products.Count(t => t.Result == Enums.TestStatus.FailedToRun)
+                    ResultName = "Failed to execute: " + tests.Count(t => t.Result == Enums.TestStatus.FailedToRun),
+                    Count = tests.Count(t => t.Result == Enums.TestStatus.FailedToRun)
                 });
             }
             catch (Exception ex)
