@@ -162,11 +162,8 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             {
                 if (_selectedReportItem != value)
                 {
-                    if (_selectedReportItem != value)
-                    {
-                        _selectedReportItem = value;
-                        NotifyPropertyChanged(nameof(SelectedReportItem));
-                    }
+                    _selectedReportItem = value;
+                    NotifyPropertyChanged(nameof(SelectedReportItem));
                 }
             }
         }
@@ -1464,16 +1461,11 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         {
             try
             {
-                var operatingSystem = systemData.OperatingSystem;
-                var processor = systemData.Processor;
-                var domain = systemData.Domain;
-                var card = systemData.GraphicsCard;
-                var products = systemData.MicrosoftProducts;
-                DisplayOperatingSystemInformation(operatingSystem);
-                DisplayProcessorInformation(processor);
-                DisplayGPUInformation(card);
-                DisplayDomainInformation(domain);
-                DisplayInstalledMicrosoftProducts(products);
+                DisplayOperatingSystemInformation(systemData.OperatingSystem);
+                DisplayProcessorInformation(systemData.Processor);
+                DisplayGPUInformation(systemData.GraphicsCard);
+                DisplayDomainInformation(systemData.Domain);
+                DisplayInstalledMicrosoftProducts(systemData.MicrosoftProducts);
             }
             catch (Exception ex)
             {
