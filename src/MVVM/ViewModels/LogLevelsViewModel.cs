@@ -801,7 +801,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         private void CreateProxiesIniFilesViewModel()
         {
             //Build path to create new proxy logs
-            List<string> driverFolders = new List<string>();
+            List<string> proxiesIniFilePaths = new List<string>();
             TableCheckBoxItem proxiesIniFileViewModel = new TableCheckBoxItem { Text = ResourceList.ProxiesIniFileName, IsChecked = false, Metadata = new LogLevelItemMetadata { IsIniFile = true, IniType = IniFileType.ProxyIni } };
 
             // This needs a devices ini row to work from. When none exists the placeholder is not
@@ -814,13 +814,13 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 string path = devicesIniFilePath.Replace(processorArchitecture86, processorArchitecture64);
 
                 path = new DirectoryInfo(path).Parent.FullName;
-                driverFolders.Add(Path.Combine(path, ResourceList.ProxiesIniFileName));
+                proxiesIniFilePaths.Add(Path.Combine(path, ResourceList.ProxiesIniFileName));
                 path = new DirectoryInfo(path).Parent.Parent.FullName;
-                driverFolders.Add(Path.Combine(path, ResourceList.ProxiesIniFileName));
+                proxiesIniFilePaths.Add(Path.Combine(path, ResourceList.ProxiesIniFileName));
 
-                foreach (string driverFolder in driverFolders)
+                foreach (string proxiesIniFilePath in proxiesIniFilePaths)
                 {
-                    (proxiesIniFileViewModel.Metadata as LogLevelItemMetadata).Files.Add(new FileInfo(driverFolder));
+                    (proxiesIniFileViewModel.Metadata as LogLevelItemMetadata).Files.Add(new FileInfo(proxiesIniFilePath));
                 }
 
                 IniFilesLogLevelsCollection.Add(proxiesIniFileViewModel);
@@ -1019,7 +1019,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         /// </summary>
         private void GetRegistryLogsInformation()
         {
-            TableCheckBoxItem InteropTraceCategoryViewModel = new TableCheckBoxItem
+            TableCheckBoxItem interopTraceCategoryViewModel = new TableCheckBoxItem
             {
                 Text = "Device Drivers",
                 CheckBoxText = "All",
@@ -1051,9 +1051,9 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 }
             };
 
-            InteropTraceCategoryViewModel.AddChild(registryLogItemViewModel);
+            interopTraceCategoryViewModel.AddChild(registryLogItemViewModel);
 
-            RegistryLogLevelsCollection = new ObservableCollection<TableCheckBoxItem> { InteropTraceCategoryViewModel };
+            RegistryLogLevelsCollection = new ObservableCollection<TableCheckBoxItem> { interopTraceCategoryViewModel };
         }
 
         /// <summary>
@@ -1062,13 +1062,13 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         /// </summary>
         private bool GetRegistryLogLevelValue(RegistryEntry entry)
         {
-            foreach (RegistryValue registryEntry in entry.Values)
+            foreach (RegistryValue registryValue in entry.Values)
             {
-                string value = RegistryHelper.GetLoggingRegistryKeyValue(entry.Key, registryEntry);
-                switch (registryEntry.Kind)
+                string value = RegistryHelper.GetLoggingRegistryKeyValue(entry.Key, registryValue);
+                switch (registryValue.Kind)
                 {
                     case Microsoft.Win32.RegistryValueKind.DWord:
-                        return value != "0" ? true : false;
+                        return value != "0";
                     case Microsoft.Win32.RegistryValueKind.None:
                         break;
                     case Microsoft.Win32.RegistryValueKind.Unknown:
