@@ -303,9 +303,9 @@ namespace VideoOS.Diagnostics.Tool.MVVM
         /// Shows the overlay with a title; the subtitle keeps its last value until progress updates
         /// it.
         /// </summary>
-        public void ShowLoadingPage(string Message)
+        public void ShowLoadingPage(string message)
         {
-            LoadingPageMessage = Message;
+            LoadingPageMessage = message;
             IsPageLoadingVisible = true;
         }
 
@@ -314,12 +314,12 @@ namespace VideoOS.Diagnostics.Tool.MVVM
             IsPageLoadingVisible = false;
         }
 
-        public MessageBoxResult ShowMessageBox(MessageBoxType messageType, string tittle, string message, params string[] buttonsText)
+        public MessageBoxResult ShowMessageBox(MessageBoxType messageType, string title, string message, params string[] buttonsText)
         {
             // The overlay is raised for the whole life of the modal box and lowered once
             // ShowDialog returns.
             IsDialogOverlayShown = true;
-            var messageBox = new CustomMessageBox(Application.Current.MainWindow, messageType, tittle, message, buttonsText);
+            var messageBox = new CustomMessageBox(Application.Current.MainWindow, messageType, title, message, buttonsText);
 
             var dialogresult = messageBox.ShowDialog();
             IsDialogOverlayShown = false;
