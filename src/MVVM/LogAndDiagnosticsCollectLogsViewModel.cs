@@ -631,7 +631,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM
             {
                 return _databasesSelectionChangedCommand ?? (_databasesSelectionChangedCommand = new RelayCommand<object>(param =>
                 {
-                    UpdateViewModelShemeCollection(((param as RoutedEventArgs)?.Source as VideoOSDropDownBase)?.SelectedItem as VideoOSDropDownItem);
+                    UpdateViewModelSchemeCollection(((param as RoutedEventArgs)?.Source as VideoOSDropDownBase)?.SelectedItem as VideoOSDropDownItem);
                 }));
             }
         }
@@ -923,7 +923,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM
             DatabasesList = new ObservableCollection<VideoOSDropDownItem>(databases.Where((x) => x.Item != null).Select((x) => x.Item).ToList());
         }
 
-        private void UpdateViewModelShemeCollection(VideoOSDropDownItem selectedItem)
+        private void UpdateViewModelSchemeCollection(VideoOSDropDownItem selectedItem)
         {
             if (selectedItem == null)
             {
@@ -1034,18 +1034,18 @@ namespace VideoOS.Diagnostics.Tool.MVVM
         {
             if (!collectDefault)
             {
-                ValidateMSCNumber(out var errorMessage);
-                if (!string.IsNullOrEmpty(errorMessage))
+                ValidateMSCNumber(out var caseNumberErrorMessage);
+                if (!string.IsNullOrEmpty(caseNumberErrorMessage))
                 {
-                    _window.ErrorMessageBarText = errorMessage;
+                    _window.ErrorMessageBarText = caseNumberErrorMessage;
                     _window.ShowErrorMessageBar = true;
                     return;
                 }
 
-                ValidatePaths(out var errorMessage2);
-                if (!string.IsNullOrEmpty(errorMessage2))
+                ValidatePaths(out var pathsErrorMessage);
+                if (!string.IsNullOrEmpty(pathsErrorMessage))
                 {
-                    _window.ErrorMessageBarText = errorMessage2;
+                    _window.ErrorMessageBarText = pathsErrorMessage;
                     _window.ShowErrorMessageBar = true;
                     return;
                 }
@@ -1057,19 +1057,19 @@ namespace VideoOS.Diagnostics.Tool.MVVM
             IncludeEventViewerLogs(collectDefault);
             if (!collectDefault)
             {
-                IncludeMiniDumps(out var errorMessage3);
-                if (!string.IsNullOrEmpty(errorMessage3))
+                IncludeMiniDumps(out var miniDumpsErrorMessage);
+                if (!string.IsNullOrEmpty(miniDumpsErrorMessage))
                 {
-                    _window.ErrorMessageBarText = errorMessage3;
+                    _window.ErrorMessageBarText = miniDumpsErrorMessage;
                     _window.ShowErrorMessageBar = true;
                     return;
                 }
             }
 
-            IncludeDataBaseBackUp(out var errorMessage4);
-            if (!string.IsNullOrEmpty(errorMessage4))
+            IncludeDataBaseBackUp(out var databaseErrorMessage);
+            if (!string.IsNullOrEmpty(databaseErrorMessage))
             {
-                _window.ErrorMessageBarText = errorMessage4;
+                _window.ErrorMessageBarText = databaseErrorMessage;
                 _window.ShowErrorMessageBar = true;
                 return;
             }
