@@ -332,14 +332,14 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             {
                 foreach (var dataElement in data)
                 {
-                    var setting = dataElement[0].ToString().Split('.');
-                    if (setting.Length == 3)
+                    var nameParts = dataElement[0].ToString().Split('.');
+                    if (nameParts.Length == 3)
                     {
                         SqlSearchResultItem item = new SqlSearchResultItem();
 
-                        item.Scheme = setting[0];
-                        item.Table = setting[1];
-                        item.Column = setting[2];
+                        item.Scheme = nameParts[0];
+                        item.Table = nameParts[1];
+                        item.Column = nameParts[2];
                         item.Message = (dataElement[1] as string).Replace("\r", "").Replace("\n", "");
                         // SearchTextHighlight is used here, not the frozen SearchText, so if the
                         // user has edited the box the highlighting follows the edited text.
