@@ -35,11 +35,11 @@ namespace VideoOS.Diagnostics.Tool.UI
                 {
                     if (double.TryParse(values[0], out double hueValue) &&
                         double.TryParse(values[1], out double saturationValue) &&
-                        double.TryParse(values[2], out double lumativyValue))
+                        double.TryParse(values[2], out double luminosityValue))
                     {                        
                         _H = hueValue / 360.0;
                         _S = saturationValue / 100.0;
-                        _L = lumativyValue / 100.0;
+                        _L = luminosityValue / 100.0;
                     }
                 }
             }
