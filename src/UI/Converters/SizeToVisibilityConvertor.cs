@@ -17,7 +17,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
         /// Gets or sets the size greater or equal to parameter result.
         /// </summary>
         /// <value>The size greater or equal to parameter result.</value>
-        public Visibility SizegGeaterOrEqualToParameterResult { get; set; }
+        public Visibility SizeGreaterOrEqualToParameterResult { get; set; }
 
         /// <summary>
         /// Gets or sets the size smaller than parameter result.
@@ -69,9 +69,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
                 int p = System.Convert.ToInt32(parameter, CultureInfo.InvariantCulture);
 
                 // The comparison is inclusive. For example, a size of 200 against a parameter of
-                // 200 gives SizegGeaterOrEqualToParameterResult, which defaults to Visible. A size
+                // 200 gives SizeGreaterOrEqualToParameterResult, which defaults to Visible. A size
                 // of 199 gives the smaller result, which defaults to Collapsed.
-                return v >= p ? SizegGeaterOrEqualToParameterResult : SizeSmallerThanParameterResult;
+                return v >= p ? SizeGreaterOrEqualToParameterResult : SizeSmallerThanParameterResult;
             }
             catch (OverflowException)
             {                
