@@ -35,14 +35,14 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// Button texts are taken by position: primary, secondary, auxiliary. Missing ones become
         /// "". With two texts, for example, the auxiliary text is "".
         /// </summary>
-        public CustomMessageBox(Window owner, MessageBoxType messageType, string tittle, string message, params string[] buttonsText)
+        public CustomMessageBox(Window owner, MessageBoxType messageType, string title, string message, params string[] buttonsText)
         {
             InitializeComponent();
             Owner = owner;
             DataContext = new CustomMessageBoxViewModel
             {
                 MessageType = messageType,
-                TitleText = tittle,
+                TitleText = title,
                 MessageText = message,
                 ButtonPrimaryText = (buttonsText.Length > 0) ? buttonsText[0] : "",
                 ButtonSecondaryText = (buttonsText.Length > 1) ? buttonsText[1] : "",
