@@ -38,7 +38,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// Runs the caller's command if one was set and then always closes, so every button
         /// dismisses the box.
         /// </summary>
-        private void CommandCreator(ICommand command)
+        private void ExecuteAndClose(ICommand command)
         {
             if (command != null)
                 command.Execute(null);
@@ -54,7 +54,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         {
             get
             {
-                return new RelayCommand(CommandCreatorAffirmation, param => true);
+                return new RelayCommand(ExecuteAffirmationCommand, param => true);
             }
             set
             {
@@ -62,16 +62,16 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             }
         }
 
-        private void CommandCreatorAffirmation(object param)
+        private void ExecuteAffirmationCommand(object param)
         {
-            CommandCreator((ICommand)GetValue(AffirmationButtonClickedProperty));
+            ExecuteAndClose((ICommand)GetValue(AffirmationButtonClickedProperty));
         }
 
         public ICommand FirstAuxiliaryButtonCommand
         {
             get
             {
-                return new RelayCommand(CommandCreatorFirstAuxiliary, param => true);
+                return new RelayCommand(ExecuteFirstAuxiliaryCommand, param => true);
             }
             set
             {
@@ -79,16 +79,16 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             }
         }
 
-        private void CommandCreatorFirstAuxiliary(object param)
+        private void ExecuteFirstAuxiliaryCommand(object param)
         {
-            CommandCreator((ICommand)GetValue(FirstAuxiliaryButtonClickedProperty));
+            ExecuteAndClose((ICommand)GetValue(FirstAuxiliaryButtonClickedProperty));
         }
 
         public ICommand NegativeButtonButtonCommand
         {
             get
             {
-                return new RelayCommand(CommandCreatorNegativeButton, param => true);
+                return new RelayCommand(ExecuteNegativeButtonCommand, param => true);
             }
             set
             {
@@ -96,9 +96,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             }
         }
 
-        private void CommandCreatorNegativeButton(object param)
+        private void ExecuteNegativeButtonCommand(object param)
         {
-            CommandCreator((ICommand)GetValue(NegativeButtonClickedProperty));
+            ExecuteAndClose((ICommand)GetValue(NegativeButtonClickedProperty));
         }
 
         public MessageBoxButton DefaultPrimaryButton
