@@ -42,7 +42,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// This is set only while this control writes the trimmed text, so that the re-entered
         /// OnChangeText keeps _originalTextValue; any other Text change replaces it.
         /// </summary>
-        private bool _maxLengthChanged;
+        private bool _isWritingTrimmedText;
 
         public VideoOSDataGridRowTextBlock()
         {
@@ -69,16 +69,16 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             {
                 // For example, with ContentMaxLength 10 and a 25-character text, Text becomes the
                 // first 10 characters and the label reads "Original size: 25".
-                if (!textBlock._maxLengthChanged)
+                if (!textBlock._isWritingTrimmedText)
                 {
                     textBlock._originalTextValue = e.NewValue as string;
                 }
 
                 if (textBlock.ContentMaxLength > 0 && textBlock._originalTextValue != null && textBlock._originalTextValue.Length > textBlock.ContentMaxLength)
                 {
-                    textBlock._maxLengthChanged = true;
+                    textBlock._isWritingTrimmedText = true;
                     textBlock.SetValue(TextProperty, textBlock._originalTextValue.Substring(0, textBlock.ContentMaxLength));
-                    textBlock._maxLengthChanged = false;
+                    textBlock._isWritingTrimmedText = false;
                     textBlock.ShowContentMaxLengthMessage(textBlock._originalTextValue.Length);
                 }
                 else
@@ -173,9 +173,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
                 {
                     // This is set before SetValue so that the re-entered OnChangeText keeps the
                     // stored full text.
-                    textBlock._maxLengthChanged = true;
+                    textBlock._isWritingTrimmedText = true;
                     textBlock.SetValue(TextProperty, textBlock._originalTextValue.Substring(0, newValue));
-                    textBlock._maxLengthChanged = false;
+                    textBlock._isWritingTrimmedText = false;
                     textBlock.ShowContentMaxLengthMessage(textBlock._originalTextValue.Length);
                 }
                 else
