@@ -211,9 +211,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             control.UpdateLayout();
             // An unbounded available size makes DesiredSize the width of the untrimmed text.
             control.Measure(new Size(Double.MaxValue, Double.MaxValue));
-            var trimmedTextWidth = control.DesiredSize.Width;
+            var fullTextWidth = control.DesiredSize.Width;
             //this checks if the control width is less than the width of the text or if the text contains a newline (after "end of paragraph")
-            return controlWidth < trimmedTextWidth || Text != null && Text.Contains(Environment.NewLine);
+            return controlWidth < fullTextWidth || Text != null && Text.Contains(Environment.NewLine);
         }
 
         /// <summary>
