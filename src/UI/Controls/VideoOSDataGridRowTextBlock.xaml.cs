@@ -93,10 +93,10 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// <summary>
         /// Show Content too long message
         /// </summary>
-        /// <param name="originalLenght"></param>
-        public void ShowContentMaxLengthMessage(int originalLenght)
+        /// <param name="originalLength"></param>
+        public void ShowContentMaxLengthMessage(int originalLength)
         {
-            LabelContentMaxLengthMessage.Text = $"Content too long. Original size: {originalLenght}";
+            LabelContentMaxLengthMessage.Text = $"Content too long. Original size: {originalLength}";
 
             LabelContentMaxLengthMessage.Visibility = Visibility.Visible;
         }
