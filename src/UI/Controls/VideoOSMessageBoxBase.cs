@@ -140,9 +140,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             {
                 moveRectangle.PreviewMouseDown += MoveRectangle_PreviewMouseDown;
             }
-            if (GetTemplateChild("CloseButton") is Button closeWindow)
+            if (GetTemplateChild("CloseButton") is Button closeButton)
             {
-                closeWindow.Click += CloseClick;
+                closeButton.Click += CloseClick;
             }
             base.OnApplyTemplate();
         }
