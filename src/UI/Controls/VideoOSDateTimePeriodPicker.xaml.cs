@@ -40,7 +40,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
 
             // LayoutUpdated fires after any layout pass, used here to notice that the control
             // moved on screen.
-            MainControl.LayoutUpdated += new System.EventHandler(MainControl_LayoutUpdated);
+            MainControl.LayoutUpdated += MainControl_LayoutUpdated;
         }
 
         private void MainControl_LayoutUpdated(object sender, System.EventArgs e)
