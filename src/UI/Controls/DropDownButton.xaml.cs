@@ -12,11 +12,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
 
         #region dependency properties
 
-        /// <summary>
-        /// Registered under the name "IsChecked" so that bindings by that name resolve, although
-        /// the field is named differently.
-        /// </summary>
-        public static readonly DependencyProperty IsToggleCheckedProperty =
+        public static readonly DependencyProperty IsCheckedProperty =
             DependencyProperty.Register("IsChecked", typeof(bool), typeof(DropDownButton), new PropertyMetadata(false));
         
         #endregion
@@ -24,8 +20,8 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         public bool IsChecked
         {
             // Bound two-way to the inner toggle button, so clicking it updates this property.
-            get => (bool)GetValue(IsToggleCheckedProperty);
-            set => SetValue(IsToggleCheckedProperty, value);
+            get => (bool)GetValue(IsCheckedProperty);
+            set => SetValue(IsCheckedProperty, value);
         }
     }
 }
