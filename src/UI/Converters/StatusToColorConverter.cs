@@ -41,15 +41,15 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
                 switch (status)
                 {
                     case TestStatus.Passed:
-                        return (SolidColorBrush) new BrushConverter().ConvertFrom(SUCCESS_COLOR);
+                        return new BrushConverter().ConvertFrom(SUCCESS_COLOR);
                     case TestStatus.Warning:
-                        return (SolidColorBrush) new BrushConverter().ConvertFrom(WARNING_COLOR);
+                        return new BrushConverter().ConvertFrom(WARNING_COLOR);
                     case TestStatus.Failed:
-                        return (SolidColorBrush)new BrushConverter().ConvertFrom(FAIL_COLOR);
+                        return new BrushConverter().ConvertFrom(FAIL_COLOR);
                     case TestStatus.FailedToRun:
                         // Tests that failed to run get a neutral colour, so they are not mistaken
                         // for failures.
-                        return (SolidColorBrush) new BrushConverter().ConvertFrom("#becacf");
+                        return new BrushConverter().ConvertFrom("#becacf");
                     default:
                         // Any enum value not listed above falls back to white.
                         return new SolidColorBrush(Colors.White);
@@ -61,8 +61,8 @@ namespace VideoOS.Diagnostics.Tool.UI.Converters
                 // For a plain bool, false maps to the fail colour and true to the success colour.
                 // There is no warning state.
                 return !status
-                    ? (SolidColorBrush)new BrushConverter().ConvertFrom(FAIL_COLOR)
-                    : (SolidColorBrush)new BrushConverter().ConvertFrom(SUCCESS_COLOR);
+                    ? new BrushConverter().ConvertFrom(FAIL_COLOR)
+                    : new BrushConverter().ConvertFrom(SUCCESS_COLOR);
             }
 
             // Any other type, null included, leaves the target's current colour as it is.
