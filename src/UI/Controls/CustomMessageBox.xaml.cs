@@ -7,8 +7,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
     /// </summary>
     public partial class CustomMessageBox : Window
     {
-        // Summary:
-        //     Indicates the icona type of the message box
+        /// <summary>
+        /// Indicates the icon type of the message box
+        /// </summary>
         public enum MessageBoxType
         {
             Information,
