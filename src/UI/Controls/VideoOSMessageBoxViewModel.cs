@@ -51,28 +51,28 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
                 DefaultPrimaryButton = (MessageBoxButton) messageEventArgs.DialogSettings?.DefaultPrimaryButton;
         }
 
-        private string _iconImage;
+        private string _messageIcon;
 
         public string MessageIcon
         {
-            get => _iconImage;
+            get => _messageIcon;
             set
             {
                 // Visibility follows the value: a null or empty icon hides the icon element.
                 MessageIconVisible = !string.IsNullOrEmpty(value);
-                _iconImage = value;
+                _messageIcon = value;
                 NotifyPropertyChanged();
             }
         }
 
-        private bool _iconImageVisibility;
+        private bool _messageIconVisible;
 
         public bool MessageIconVisible
         {
-            get => _iconImageVisibility;
+            get => _messageIconVisible;
             set
             {
-                _iconImageVisibility = value;
+                _messageIconVisible = value;
                 NotifyPropertyChanged();
             }
         }
