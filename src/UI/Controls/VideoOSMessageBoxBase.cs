@@ -84,7 +84,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             ExecuteAndClose((ICommand)GetValue(FirstAuxiliaryButtonClickedProperty));
         }
 
-        public ICommand NegativeButtonButtonCommand
+        public ICommand NegativeButtonCommand
         {
             get
             {
