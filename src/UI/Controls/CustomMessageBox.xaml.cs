@@ -7,8 +7,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
     /// </summary>
     public partial class CustomMessageBox : Window
     {
-        // Summary:
-        //     Indicates the icona type of the message box
+        /// <summary>
+        /// Indicates the icon type of the message box
+        /// </summary>
         public enum MessageBoxType
         {
             Information,
@@ -35,14 +36,14 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// Button texts are taken by position: primary, secondary, auxiliary. Missing ones become
         /// "". With two texts, for example, the auxiliary text is "".
         /// </summary>
-        public CustomMessageBox(Window owner, MessageBoxType messageType, string tittle, string message, params string[] buttonsText)
+        public CustomMessageBox(Window owner, MessageBoxType messageType, string title, string message, params string[] buttonsText)
         {
             InitializeComponent();
             Owner = owner;
             DataContext = new CustomMessageBoxViewModel
             {
                 MessageType = messageType,
-                TitleText = tittle,
+                TitleText = title,
                 MessageText = message,
                 ButtonPrimaryText = (buttonsText.Length > 0) ? buttonsText[0] : "",
                 ButtonSecondaryText = (buttonsText.Length > 1) ? buttonsText[1] : "",

@@ -42,7 +42,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// This is set only while this control writes the trimmed text, so that the re-entered
         /// OnChangeText keeps _originalTextValue; any other Text change replaces it.
         /// </summary>
-        private bool _maxLengthChanged;
+        private bool _isWritingTrimmedText;
 
         public VideoOSDataGridRowTextBlock()
         {
@@ -69,16 +69,16 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             {
                 // For example, with ContentMaxLength 10 and a 25-character text, Text becomes the
                 // first 10 characters and the label reads "Original size: 25".
-                if (!textBlock._maxLengthChanged)
+                if (!textBlock._isWritingTrimmedText)
                 {
                     textBlock._originalTextValue = e.NewValue as string;
                 }
 
                 if (textBlock.ContentMaxLength > 0 && textBlock._originalTextValue != null && textBlock._originalTextValue.Length > textBlock.ContentMaxLength)
                 {
-                    textBlock._maxLengthChanged = true;
+                    textBlock._isWritingTrimmedText = true;
                     textBlock.SetValue(TextProperty, textBlock._originalTextValue.Substring(0, textBlock.ContentMaxLength));
-                    textBlock._maxLengthChanged = false;
+                    textBlock._isWritingTrimmedText = false;
                     textBlock.ShowContentMaxLengthMessage(textBlock._originalTextValue.Length);
                 }
                 else
@@ -93,10 +93,10 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// <summary>
         /// Show Content too long message
         /// </summary>
-        /// <param name="originalLenght"></param>
-        public void ShowContentMaxLengthMessage(int originalLenght)
+        /// <param name="originalLength"></param>
+        public void ShowContentMaxLengthMessage(int originalLength)
         {
-            LabelContentMaxLengthMessage.Text = $"Content too long. Original size: {originalLenght}";
+            LabelContentMaxLengthMessage.Text = $"Content too long. Original size: {originalLength}";
 
             LabelContentMaxLengthMessage.Visibility = Visibility.Visible;
         }
@@ -173,9 +173,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
                 {
                     // This is set before SetValue so that the re-entered OnChangeText keeps the
                     // stored full text.
-                    textBlock._maxLengthChanged = true;
+                    textBlock._isWritingTrimmedText = true;
                     textBlock.SetValue(TextProperty, textBlock._originalTextValue.Substring(0, newValue));
-                    textBlock._maxLengthChanged = false;
+                    textBlock._isWritingTrimmedText = false;
                     textBlock.ShowContentMaxLengthMessage(textBlock._originalTextValue.Length);
                 }
                 else
@@ -211,9 +211,9 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
             control.UpdateLayout();
             // An unbounded available size makes DesiredSize the width of the untrimmed text.
             control.Measure(new Size(Double.MaxValue, Double.MaxValue));
-            var trimmedTextWidth = control.DesiredSize.Width;
+            var fullTextWidth = control.DesiredSize.Width;
             //this checks if the control width is less than the width of the text or if the text contains a newline (after "end of paragraph")
-            return controlWidth < trimmedTextWidth || Text != null && Text.Contains(Environment.NewLine);
+            return controlWidth < fullTextWidth || Text != null && Text.Contains(Environment.NewLine);
         }
 
         /// <summary>
