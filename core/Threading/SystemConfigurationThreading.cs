@@ -1,6 +1,12 @@
 using System;
+using System.Linq;
 using System.Threading;
+using VideoOS.Diagnostics.Tools.Core.Collections;
 using VideoOS.Diagnostics.Tools.Core.Enumerations;
+using VideoOS.Diagnostics.Tools.Core.Managers;
+using VideoOS.Diagnostics.Tools.Core.SystemData;
+using VideoOS.Diagnostics.Tools.Core.SystemData.Collectors;
+using VideoOS.Diagnostics.Tools.Core.Tests;
 
 namespace VideoOS.Diagnostics.Tools.Core.Threading
 {
@@ -46,15 +52,14 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
 
         public void Run()
         {
-            // Names are qualified here so that this method needs no using of its own.
-            foreach (var site in SystemData.GlobalSystemData.Instance)
+            foreach (var site in GlobalSystemData.Instance)
             {
-                if (!SystemData.Collectors.SystemConfigurationCollector.Collect(site.Value, _cancellationToken))
+                if (!SystemConfigurationCollector.Collect(site.Value, _cancellationToken))
                 {
                     return;
                 }
-                Managers.TestManager.Instance.RunTests(site.Value);
-                site.Value.TestCollection = new Collections.TestCollection(Managers.TestManager.Instance.AvailableTests);
+                TestManager.Instance.RunTests(site.Value);
+                site.Value.TestCollection = new TestCollection(TestManager.Instance.AvailableTests);
                 OnSiteInformationAvailable?.Invoke(this, new SiteInformationAvailableEventArgs { SiteName = site.Key.Name });
             }
         }
@@ -65,9 +70,9 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
         /// </summary>
         public void RunPrerequisitesCheck(VideoOSVersion target)
         {
-            Collections.TestCollection tests = System.Linq.Enumerable.FirstOrDefault(SystemData.GlobalSystemData.Instance).Value.TestCollection;
+            TestCollection tests = GlobalSystemData.Instance.FirstOrDefault().Value.TestCollection;
 
-            Tests.InstalledVersionTest versionTest = new Tests.InstalledVersionTest();
+            InstalledVersionTest versionTest = new InstalledVersionTest();
             versionTest.Run(target);
             tests.Add(versionTest);
             if (_cancellationToken.IsCancellationRequested)
@@ -75,7 +80,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
                 return;
             }
 
-            Tests.ServiceAccountTest accountTest = new Tests.ServiceAccountTest();
+            ServiceAccountTest accountTest = new ServiceAccountTest();
             accountTest.Run();
             tests.Add(accountTest);
             if (_cancellationToken.IsCancellationRequested)
@@ -84,7 +89,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
             }
 
             // A cancelled port test is left out rather than shown half done.
-            Tests.AvailablePortsTest portsTest = new Tests.AvailablePortsTest();
+            AvailablePortsTest portsTest = new AvailablePortsTest();
             portsTest.Run(_cancellationToken);
             if (!_cancellationToken.IsCancellationRequested)
             {
