@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using VideoOS.Diagnostics.Tools.Core.Collections;
@@ -33,7 +34,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
             Site site = MFASitesManager.Instance.CreateHomeSite();
             var configuration = new SystemConfiguration(site.Name);
             configuration.OperatingSystem.OperatingSystemInformation.Add("Caption", "Windows Server");
-            configuration.HardwareInformation.Bios.Items.Add(new System.Collections.Generic.KeyValuePair<Tuple<string, string>, string>(Tuple.Create("SMBIOSBIOSVersion", "Version"), "1.2"));
+            configuration.HardwareInformation.Bios.Items.Add(new KeyValuePair<Tuple<string, string>, string>(Tuple.Create("SMBIOSBIOSVersion", "Version"), "1.2"));
             configuration.Processor.Name = "CPU";
             configuration.PatchCollection.Add(new Patch { Name = "KB1" });
 
