@@ -38,7 +38,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Tests
 
         public void Dispose()
         {
-            Environment.ExitCode = 0;
+            Environment.ExitCode = (int)ExitCode.Success;
             Directory.Delete(_root, true);
         }
 
