@@ -28,7 +28,6 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows;
 using System.Xml;
-using VideoOS.Diagnostics.Tools.Core.Properties;
 using System.Windows.Controls;
 using VideoOS.Diagnostics.Tools.Core.Extensions;
 using VideoOS.Utilities.Database;

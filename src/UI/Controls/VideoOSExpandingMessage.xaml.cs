@@ -81,7 +81,7 @@ namespace VideoOS.Diagnostics.Tool.UI.Controls
         /// <value>
         /// The type.
         /// </value>
-        public new MessageBoxIconType Type { get; set; }
+        public MessageBoxIconType Type { get; set; }
 
         private string _iconType;
 
