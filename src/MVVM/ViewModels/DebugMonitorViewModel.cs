@@ -422,7 +422,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
         }
         #endregion
 
-        #region LIve mode properties
+        #region Live mode properties
         private bool _isInLiveMode;
         public bool IsInLiveMode
         {

@@ -879,7 +879,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 {
                     MainVM.ShowMessageBox(UI.Controls.CustomMessageBox.MessageBoxType.Information, "Collection completed", "The collected information can be found in: " + Environment.NewLine + path, "OK");
 
-                    performedSave |= true;
+                    performedSave = true;
                 }
                 else
                 {

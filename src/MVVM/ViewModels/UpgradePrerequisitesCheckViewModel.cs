@@ -456,28 +456,28 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
                 PrerequisiteChartResults.Add(new ChartResult()
                 {
                     Name = TestStatus.Passed.ToString(),
-                    ResultName = string.Format($"{TestStatus.Passed}: {tests.Count(t => t.Result == TestStatus.Passed)}"),
+                    ResultName = $"{TestStatus.Passed}: {tests.Count(t => t.Result == TestStatus.Passed)}",
                     Count = tests.Count(t => t.Result == TestStatus.Passed)
                 });
 
                 PrerequisiteChartResults.Add(new ChartResult()
                 {
                     Name = TestStatus.Failed.ToString(),
-                    ResultName = string.Format($"{TestStatus.Failed}: {tests.Count(t => t.Result == TestStatus.Failed)}"),
+                    ResultName = $"{TestStatus.Failed}: {tests.Count(t => t.Result == TestStatus.Failed)}",
                     Count = tests.Count(t => t.Result == TestStatus.Failed)
                 });
 
                 PrerequisiteChartResults.Add(new ChartResult()
                 {
                     Name = TestStatus.Warning.ToString(),
-                    ResultName = string.Format($"{TestStatus.Warning}: {tests.Count(t => t.Result == TestStatus.Warning)}"),
+                    ResultName = $"{TestStatus.Warning}: {tests.Count(t => t.Result == TestStatus.Warning)}",
                     Count = tests.Count(t => t.Result == TestStatus.Warning)
                 });
 
                 PrerequisiteChartResults.Add(new ChartResult()
                 {
                     Name = "Failed to execute",
-                    ResultName = string.Format($"Failed to execute: {tests.Count(t => t.Result == TestStatus.FailedToRun)}"),
+                    ResultName = $"Failed to execute: {tests.Count(t => t.Result == TestStatus.FailedToRun)}",
                     Count = tests.Count(t => t.Result == TestStatus.FailedToRun)
                 });
             }
@@ -525,14 +525,14 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             PortTestResults.Add(new ChartResult()
             {
                 Name = TestStatus.Passed.ToString(),
-                ResultName = string.Format($"{TestStatus.Passed}: {PrerequisitePortItems.Count(t => t.Available)}"),
+                ResultName = $"{TestStatus.Passed}: {PrerequisitePortItems.Count(t => t.Available)}",
                 Count = PrerequisitePortItems.Count(t => t.Available)
             });
 
             PortTestResults.Add(new ChartResult()
             {
                 Name = TestStatus.Failed.ToString(),
-                ResultName = string.Format($"{TestStatus.Failed}: {PrerequisitePortItems.Count(t => !t.Available)}"),
+                ResultName = $"{TestStatus.Failed}: {PrerequisitePortItems.Count(t => !t.Available)}",
                 Count = PrerequisitePortItems.Count(t => !t.Available)
             });
         }
