@@ -7,7 +7,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Assembly
         /// <summary>
         /// The text of a file embedded in this library, by its manifest resource name.
         /// </summary>
-        public static string GetEmbededFileContent(string resourceName)
+        public static string GetEmbeddedFileContent(string resourceName)
         {
             using (Stream stream = typeof(AssemblyHelper).Assembly.GetManifestResourceStream(resourceName))
             using (var reader = new StreamReader(stream))

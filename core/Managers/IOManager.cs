@@ -124,7 +124,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Managers
         /// <summary>
         /// Deletes the file a collection left unfinished, if it is there.
         /// </summary>
-        public void CleanUncompleteFile(string path)
+        public void CleanIncompleteFile(string path)
         {
             try
             {

@@ -12,7 +12,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Scripts
     {
         public static string GetScriptByName(string name)
         {
-            return AssemblyHelper.GetEmbededFileContent("Scripts." + name + ".sql");
+            return AssemblyHelper.GetEmbeddedFileContent("Scripts." + name + ".sql");
         }
     }
 }

@@ -91,7 +91,7 @@ namespace VideoOS.Diagnostics.Tools.Core.Threading
                 zip.Close();
                 if (cancellation.IsCancellationRequested || Exception != null)
                 {
-                    IOManager.Instance.CleanUncompleteFile(zip.ZipSavePath);
+                    IOManager.Instance.CleanIncompleteFile(zip.ZipSavePath);
                 }
                 IOManager.Instance.CleanTempFolder();
                 progressController.Canceled -= canceled;

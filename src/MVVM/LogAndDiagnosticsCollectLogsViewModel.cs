@@ -1296,7 +1296,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM
                 // thread; any exception here is logged so the loading page is still hidden and the
                 // message still shown in the finally block.
                 _backgroundWorkerThread.Abort();
-                IOManager.Instance.CleanUncompleteFile(ZipArchiveCreator.Instance.ZipSavePath);
+                IOManager.Instance.CleanIncompleteFile(ZipArchiveCreator.Instance.ZipSavePath);
             }
             catch (Exception ex)
             {

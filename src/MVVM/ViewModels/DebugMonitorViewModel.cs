@@ -932,7 +932,7 @@ namespace VideoOS.Diagnostics.Tool.MVVM.ViewModels
             Dictionary<string, string> proxyIdToDriverNameRelations = new Dictionary<string, string>();
 
             var csvDriverIdData =
-                AssemblyHelper.GetEmbededFileContent(
+                AssemblyHelper.GetEmbeddedFileContent(
                         "VideoOS.Diagnostics.Tools.Core.Resources.DriverToNumber.csv").Split(
                     new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).ToList();
             foreach (var driverIdRow in csvDriverIdData)
